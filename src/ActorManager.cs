@@ -1,0 +1,4 @@
+public class ActorManager : SingletonTemplate<ActorManager>
+{
+    public ActorManager() { }
+}

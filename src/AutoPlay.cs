@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Holds no members of its own.
+/// </summary>
+public class AutoPlay : SingletonBehaviour<AutoPlay>
+{
+    
+}

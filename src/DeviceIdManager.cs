@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class DeviceIdManager : SingletonTemplate<DeviceIdManager> {
+    public string GetId() {
+        return SystemInfo.deviceUniqueIdentifier;
+    }
+}

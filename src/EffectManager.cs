@@ -1,0 +1,4 @@
+public class EffectManager : SingletonTemplate<EffectManager>
+{
+    public EffectManager() { }
+}

@@ -74,7 +74,7 @@ public class AttractSurfaceSystem : EcsSystem, IUpdate, IFixedUpdate
             {
                 continue;
             }
-            if (attractor.Surface.Type != AttractSurfaceType.Attract)
+            if (attractor.Surface.Type != SurfaceType.Attract)
             {
                 continue;
             }
@@ -315,7 +315,7 @@ public class AttractSurfaceSystem : EcsSystem, IUpdate, IFixedUpdate
         }
         if (attractor.Surface != null)
         {
-            if (attractor.Surface.Type != AttractSurfaceType.Attract)
+            if (attractor.Surface.Type != SurfaceType.Attract)
             {
                 return;
             }

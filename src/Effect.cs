@@ -9,8 +9,9 @@ public class Effect : ComponentBase, IUpdate
     public bool IsDestroy;
     private float _curTime;
     
-    public void OnEnable()
+    protected override void OnEnable()
     {
+        base.OnEnable();
         // Reset on enable so a pooled, reactivated effect runs its full duration again.
         _curTime = 0;
     }

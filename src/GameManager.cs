@@ -42,6 +42,7 @@ public class GameManager : SingletonBehaviour<GameManager>
         
         
         AddStates();
+        EcsSystemManager.Inst.Init();
     }
 
     private void AddStates() {

@@ -7,14 +7,16 @@ using UnityEngine.EventSystems;
 public class PlayerHint : ComponentBase, IUpdate, IPointerClickHandler
 {
     AudioSource _loopingAudioSource;
-    void OnEnable()
+    protected override void OnEnable()
     {
+        base.OnEnable();
         // The loop sound follows the enabled state and stops in OnDisable.
         _loopingAudioSource = SingletonTemplate<SoundManager>.Inst.PlaySound((int)SOUND_EFFECT.PLAYER_HINT, true);
     }
 
-    void OnDisable()
+    protected override void OnDisable()
     {
+        base.OnDisable();
         if(_loopingAudioSource != null)
             _loopingAudioSource.Stop();
     }
@@ -33,7 +35,7 @@ public class PlayerHint : ComponentBase, IUpdate, IPointerClickHandler
     {
         if(Player.Main == null)
         {
-            this.gameObject.SetActive(false);
+            // No player yet (intro) or any more: the marker stays put, since a hidden one gets no updates.
             return;
         }
         // The position goes through screen space so the marker sits over the player in UI camera

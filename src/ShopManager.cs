@@ -274,7 +274,7 @@ public class ShopManager : SingletonTemplate<ShopManager>
             EventAggregator.Inst.Publish(notice);
         }
         //道具(无限通过Count=-1表示）
-        else if (shop.type == (int)ShopType.Wind || shop.type == (int)ShopType.Magic)
+        else if (shop.type == (int)ShopType.Hint || shop.type == (int)ShopType.Invincible)
         {
             if (string.IsNullOrEmpty(shop.parameter))
             {

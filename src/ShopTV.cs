@@ -39,8 +39,9 @@ public class ShopTV : ComponentBase, IUpdate, IPointerClickHandler
 		}
 	}
 
-	private void OnEnable()
+	protected override void OnEnable()
 	{
+		base.OnEnable();
 		_curTime = 0;
 		_time = SingletonTemplate<ShopManager>.Inst.GetTVTime();
 		// A stored time of zero means the video is ready; any other value is a deadline in

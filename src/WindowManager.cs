@@ -53,7 +53,7 @@ public class WindowManager : SingletonTemplate<WindowManager>
         // Arguments are passed positionally to OnOpen: content id, box type, then the result
         // callback.
         OpenWindow("WindowMessageBox", UILayer.Message, contentId, 
-            isReverse ? MessageBoxType.Reverse : MessageBoxType.Normal, callback);
+            isReverse ? MessageBoxType.DoubleReverse : MessageBoxType.Double, callback);
     }
 
     public void MessageBox(int contentId, int sureId)

@@ -1,0 +1,5 @@
+/// <summary> 由 UpdateManager 每帧调用 </summary>
+public interface IUpdate
+{
+    void OnUpdate();
+}

@@ -1,0 +1,82 @@
+// Stand-in for UniRx's Subject<T>: pushes each value to its current subscribers.
+using System;
+using System.Collections.Generic;
+
+namespace UniRx
+{
+    public class Subject<T> : IObserver<T>, IObservable<T>
+    {
+        private readonly List<IObserver<T>> _observers = new List<IObserver<T>>();
+        private bool _isStopped;
+        private Exception _error;
+
+        public void OnNext(T value)
+        {
+            if (_isStopped)
+                return;
+            // A copy, so an observer may subscribe or unsubscribe while the value is pushed.
+            foreach (var observer in _observers.ToArray())
+                observer.OnNext(value);
+        }
+
+        public void OnError(Exception error)
+        {
+            if (_isStopped)
+                return;
+            _isStopped = true;
+            _error = error;
+            var observers = _observers.ToArray();
+            _observers.Clear();
+            foreach (var observer in observers)
+                observer.OnError(error);
+        }
+
+        public void OnCompleted()
+        {
+            if (_isStopped)
+                return;
+            _isStopped = true;
+            var observers = _observers.ToArray();
+            _observers.Clear();
+            foreach (var observer in observers)
+                observer.OnCompleted();
+        }
+
+        public IDisposable Subscribe(IObserver<T> observer)
+        {
+            if (observer == null)
+                throw new ArgumentNullException("observer");
+            if (_isStopped)
+            {
+                if (_error != null)
+                    observer.OnError(_error);
+                else
+                    observer.OnCompleted();
+                return Disposable.Empty;
+            }
+            _observers.Add(observer);
+            return new Subscription(this, observer);
+        }
+
+        private class Subscription : IDisposable
+        {
+            private Subject<T> _subject;
+            private IObserver<T> _observer;
+
+            public Subscription(Subject<T> subject, IObserver<T> observer)
+            {
+                _subject = subject;
+                _observer = observer;
+            }
+
+            public void Dispose()
+            {
+                if (_subject == null)
+                    return;
+                _subject._observers.Remove(_observer);
+                _subject = null;
+                _observer = null;
+            }
+        }
+    }
+}

@@ -13,6 +13,9 @@ using Xunit;
 /// </summary>
 public sealed class GameRun
 {
+    /// <summary> The game server's stand-in on this machine, for every run of the tests. </summary>
+    public static readonly GameServer.Server Server = StartServer();
+
     public readonly string DataDir;
     public readonly HostCommands Host;
 
@@ -21,6 +24,8 @@ public sealed class GameRun
         DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(DataDir);
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:18090");
+        AndroidJavaObject.PaySucceedsForTest = false;
         Reset();
         Host = new HostCommands();
         Tick(1);
@@ -58,6 +63,24 @@ public sealed class GameRun
     public T Window<T>() where T : Component
     {
         return UnityEngine.Object.FindObjectOfType<T>();
+    }
+
+    /// <summary> Runs frames until the condition holds (the server answers on another thread). </summary>
+    public void TickUntil(Func<bool> condition)
+    {
+        for (int i = 0; i < 600 && !condition(); i++)
+        {
+            Tick(1);
+            System.Threading.Thread.Sleep(5);
+        }
+        Assert.True(condition());
+    }
+
+    private static GameServer.Server StartServer()
+    {
+        var server = new GameServer.Server(18090);
+        server.Start();
+        return server;
     }
 
     private static void Reset()

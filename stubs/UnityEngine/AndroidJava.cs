@@ -4,6 +4,7 @@ using System.Collections;
 
 namespace UnityEngine
 {
+    // 结果发给根上以类型命名的单例对象（"/名字"只找根对象：窗口里可能有同名的按钮）
     public class AndroidJavaObject
     {
         // 只有测试可以设为 true：支付 SDK 回报 success（订单是否已付仍由服务器判定）
@@ -39,7 +40,7 @@ namespace UnityEngine
                     string orderId = DateTime.Now.ToString("yyyyMMddHHmmss") + Guid.NewGuid().ToString("N").Substring(0, 8);
                     string info = "out_trade_no=" + orderId + "&total_amount=" + parts[0] + "&subject=" + Uri.EscapeDataString(parts[1])
                         + "&passback_params=" + parts[parts.Length - 1];
-                    GameObject.Find("Alipay").SendMessage("OnAlipayOrder", orderId + "|" + Uri.EscapeDataString(info));
+                    GameObject.Find("/Alipay").SendMessage("OnAlipayOrder", orderId + "|" + Uri.EscapeDataString(info));
                     break;
                 case "Alipay":
                     Answer("Alipay", "OnAlipayResult", PaySucceedsForTest ? "success|9000" : "fail|6001");
@@ -52,7 +53,7 @@ namespace UnityEngine
 
         private static void Answer(string objectName, string methodName, string message)
         {
-            GameObject target = GameObject.Find(objectName);
+            GameObject target = GameObject.Find("/" + objectName);
             target.GetComponent<MonoBehaviour>().StartCoroutine(AnswerLater(target, methodName, message));
         }
 

@@ -14,11 +14,21 @@ public class PlayerHint : ComponentBase, IUpdate, IPointerClickHandler
         _loopingAudioSource = SingletonTemplate<SoundManager>.Inst.PlaySound((int)SOUND_EFFECT.PLAYER_HINT, true);
     }
 
-    protected override void OnDisable()
+    void OnDisable()
     {
-        base.OnDisable();
         if(_loopingAudioSource != null)
             _loopingAudioSource.Stop();
+    }
+
+    /// <summary>
+    /// The hidden marker keeps its update (OnDisable leaves it registered) so it shows again when a
+    /// player appears; it is unregistered only when destroyed.
+    /// </summary>
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        if (SingletonBehaviour<UpdateManager>.HasInst)
+            SingletonBehaviour<UpdateManager>.Inst.RemoveUpdate(this);
     }
 
     public void OnPointerClick(PointerEventData eventData)
@@ -35,7 +45,7 @@ public class PlayerHint : ComponentBase, IUpdate, IPointerClickHandler
     {
         if(Player.Main == null)
         {
-            // No player yet (intro) or any more: the marker stays put, since a hidden one gets no updates.
+            this.gameObject.SetActive(false);
             return;
         }
         // The position goes through screen space so the marker sits over the player in UI camera

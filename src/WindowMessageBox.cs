@@ -49,6 +49,7 @@ public class WindowMessageBox : WindowBase
         else
         {
             sure = (int)args[2];
+            _callback = null;
             Anim.Play("SingleButton");
         }
 
@@ -58,8 +59,7 @@ public class WindowMessageBox : WindowBase
 
     public void OnButtonNoClick()
     {
-        // A single-button box keeps whatever _callback the last double-button box set, since it is
-        // only assigned for the Double types.
+        // A single-button box has no callback; only the Double types set one.
         if (_callback!=null)
         {
             _callback(false);

@@ -84,9 +84,8 @@ public class WindowLevelChoose : WindowBase
 
         SingletonTemplate<ChapterManager>.Inst.GetChapterStarCount(SingletonTemplate<ChapterManager>.Inst.CurrentChapterId, out int count, out int total);
         StarCount.text = $"{count}/{total}";
-        // The star icon is dimmed to half alpha until every star in the chapter is collected. The
-        // color is never set back to opaque here, so a dimmed icon stays dimmed when the window is
-        // reused.
+        // The star icon is dimmed to half alpha until every star in the chapter is collected.
+        Star.color = Color.white;
         if (count < total)
         {
             Star.color = new Color(1, 1, 1, 0.5f);
@@ -100,11 +99,14 @@ public class WindowLevelChoose : WindowBase
             var item = GetItem(i);
             item.Init(levelId, i, chapter.icon);
         }
+        for (int i = length; i < _itemList.Count; i++)
+        {
+            _itemList[i].gameObject.SetActive(false);
+        }
     }
 
     /// <summary>
-    /// The pool only grows. Cells past the current chapter's level count are never hidden, so they
-    /// can still show an earlier, longer chapter.
+    /// The pool only grows; Refresh hides the cells past the current chapter's level count.
     /// </summary>
     private UILevelChooseItem GetItem(int index)
     {

@@ -17,6 +17,8 @@ public sealed class GameRun
     public static readonly GameServer.Server Server = StartServer();
 
     public readonly string DataDir;
+    /// <summary> What the game logged in this run; an exception the engine caught fails the test. </summary>
+    public readonly StringWriter Log = new StringWriter();
     public readonly HostCommands Host;
 
     public GameRun(string dataDir = null)
@@ -26,6 +28,7 @@ public sealed class GameRun
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:18090");
         AndroidJavaObject.PaySucceedsForTest = false;
+        Console.SetOut(Log);
         Reset();
         Host = new HostCommands();
         Tick(1);
@@ -40,6 +43,7 @@ public sealed class GameRun
     public string Do(string command)
     {
         string answer = Host.Execute(command);
+        Assert.DoesNotContain("Exception: ", Log.ToString());
         Assert.False(answer.StartsWith("not found") || answer.StartsWith("usage"), command + ": " + answer);
         return answer;
     }
@@ -47,6 +51,7 @@ public sealed class GameRun
     public void Tick(int frames)
     {
         Host.Execute("tick " + frames);
+        Assert.DoesNotContain("Exception: ", Log.ToString());
     }
 
     public string Screen()

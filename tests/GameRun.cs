@@ -26,6 +26,7 @@ public sealed class GameRun
         DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(DataDir);
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
+        Assert.NotNull(Server);
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:18090");
         AndroidJavaObject.PaySucceedsForTest = false;
         Console.SetOut(Log);

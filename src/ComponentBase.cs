@@ -21,16 +21,23 @@ public class ComponentBase : MonoBehaviour, IDisposableContainer
 
     protected virtual void OnDisable()
     {
+        Unregister();
+    }
+
+    protected virtual void OnDestroy()
+    {
+        // 子类自己的 OnDisable 会盖住基类的, 销毁时再注销一次
+        Unregister();
+        _disposer.Dispose();
+    }
+
+    private void Unregister()
+    {
         // 退出时 UpdateManager 可能已销毁, 不再新建
         if (!SingletonBehaviour<UpdateManager>.HasInst) return;
         if (this is IUpdate) SingletonBehaviour<UpdateManager>.Inst.RemoveUpdate(this as IUpdate);
         if (this is IFixedUpdate) SingletonBehaviour<UpdateManager>.Inst.RemoveFixedUpdate(this as IFixedUpdate);
         if (this is ILateUpdate) SingletonBehaviour<UpdateManager>.Inst.RemoveLateUpdate(this as ILateUpdate);
-    }
-
-    protected virtual void OnDestroy()
-    {
-        _disposer.Dispose();
     }
 
     /// <summary> 订阅全局事件, 组件销毁时取消 </summary>

@@ -20,17 +20,6 @@ public class PlayerHint : ComponentBase, IUpdate, IPointerClickHandler
             _loopingAudioSource.Stop();
     }
 
-    /// <summary>
-    /// The hidden marker keeps its update (OnDisable leaves it registered) so it shows again when a
-    /// player appears; it is unregistered only when destroyed.
-    /// </summary>
-    protected override void OnDestroy()
-    {
-        base.OnDestroy();
-        if (SingletonBehaviour<UpdateManager>.HasInst)
-            SingletonBehaviour<UpdateManager>.Inst.RemoveUpdate(this);
-    }
-
     public void OnPointerClick(PointerEventData eventData)
     {
         int id = SingletonTemplate<LevelManager>.Inst.GetLevelId();

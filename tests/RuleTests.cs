@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 /// <summary> The rules the jobs rest on: stock across packs, best results, achievements. </summary>
@@ -73,5 +74,32 @@ public class RuleTests
         Assert.True(achievements.IsFinished(4));
         Assert.True(game.IsOpen("WindowAchievementHint"));
         Assert.Equal(2, achievements.GetAchievemntNotReceiveCount());
+    }
+
+    [Fact]
+    public void SurfaceLocationsAndLengthsFollowTheOutline()
+    {
+        new GameRun();
+        var level = Object.Instantiate(Resources.Load<GameObject>("Level/Prefab/101"));
+        EdgeVertex[] edges = level.transform.Find("PlanetA").GetComponent<AttractSurface>().EdgeVtxs;
+        float edge = edges[0].Length;
+        Assert.Equal(32, edges.Length);
+
+        Vector2 middle = (edges[5].Point + edges[6].Point) / 2;
+        Assert.Equal(5.5f, SurfaceUtil.GetSurfaceLocation(middle + edges[5].Normal * 2, edges), 2);
+        Assert.True(Vector2.Distance(middle, SurfaceUtil.GetSurfaceVertex(5.5f, edges)) < 0.01f);
+        Assert.True(Vector2.Dot(SurfaceUtil.GetSurfaceNormal(5.5f, edges), middle.normalized) > 0.99f);
+
+        Assert.Equal(2.5f * edge, SurfaceUtil.GetSurfaceLength(2.25f, 4.75f, edges), 1);
+        Assert.Equal(3.3f * edge, SurfaceUtil.GetSurfaceLength(1.5f, 30.2f, edges), 1);
+        Assert.Equal(3.3f * edge, SurfaceUtil.GetSurfaceLength(30.2f, 1.5f, edges), 1);
+    }
+
+    [Fact]
+    public void TimesAreShownAsTheHudAndCooldownsWriteThem()
+    {
+        Assert.Equal("1'15''50", GameUtil.GetTimeText(75.5f));
+        Assert.Equal("01:01:01", GameUtil.GetCooldownText(3661));
+        Assert.Equal("00:10:00", GameUtil.GetCooldownText(600));
     }
 }

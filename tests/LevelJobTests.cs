@@ -29,6 +29,11 @@ public class LevelJobTests
                 game.Tick(5);
             }
             Steer(game, 300, 140, round < 3 ? 60 : 12);
+            if (round == 0)
+            {
+                Assert.Equal(3, StarsOnHud());
+                Assert.Contains(Object.FindObjectsOfType<AudioSource>(), s => s.clip != null && s.clip.name == "Sound/23");
+            }
         }
         Assert.Equal(1, StarsOnHud());
         Assert.True(game.IsOpen("UIRoot/Popup/eff_star_get_tail(Clone)"));

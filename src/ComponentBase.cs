@@ -3,36 +3,23 @@ using UniRx;
 using UnityEngine;
 
 /// <summary>
-/// 游戏组件基类: 启用时向 UpdateManager 注册 IUpdate/IFixedUpdate/ILateUpdate, 销毁时释放订阅
+/// 游戏组件基类: Awake 时向 UpdateManager 注册 IUpdate/IFixedUpdate/ILateUpdate (隐藏时照常更新), 销毁时注销并释放订阅
 /// </summary>
 public class ComponentBase : MonoBehaviour, IDisposableContainer
 {
     private DisposableContainer _disposer = new DisposableContainer();
     public DisposableContainer Disposer => _disposer;
 
-    protected virtual void Awake() { }
-
-    protected virtual void OnEnable()
+    protected virtual void Awake()
     {
         if (this is IUpdate) SingletonBehaviour<UpdateManager>.Inst.AddUpdate(this as IUpdate);
         if (this is IFixedUpdate) SingletonBehaviour<UpdateManager>.Inst.AddFixedUpdate(this as IFixedUpdate);
         if (this is ILateUpdate) SingletonBehaviour<UpdateManager>.Inst.AddLateUpdate(this as ILateUpdate);
     }
 
-    protected virtual void OnDisable()
-    {
-        Unregister();
-    }
-
     protected virtual void OnDestroy()
     {
-        // 子类自己的 OnDisable 会盖住基类的, 销毁时再注销一次
-        Unregister();
         _disposer.Dispose();
-    }
-
-    private void Unregister()
-    {
         // 退出时 UpdateManager 可能已销毁, 不再新建
         if (!SingletonBehaviour<UpdateManager>.HasInst) return;
         if (this is IUpdate) SingletonBehaviour<UpdateManager>.Inst.RemoveUpdate(this as IUpdate);

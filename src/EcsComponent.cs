@@ -7,16 +7,14 @@ public class EcsComponent : ComponentBase
 {
     private bool _isAdded;
 
-    protected override void OnEnable()
+    protected virtual void OnEnable()
     {
-        base.OnEnable();
         _isAdded = true;
         SingletonTemplate<EcsComponentManager>.Inst.Add(this);
     }
 
-    protected override void OnDisable()
+    protected virtual void OnDisable()
     {
-        base.OnDisable();
         RemoveFromManager();
     }
 

@@ -9,9 +9,8 @@ public class Effect : ComponentBase, IUpdate
     public bool IsDestroy;
     private float _curTime;
     
-    protected override void OnEnable()
+    public void OnEnable()
     {
-        base.OnEnable();
         // Reset on enable so a pooled, reactivated effect runs its full duration again.
         _curTime = 0;
     }

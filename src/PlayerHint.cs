@@ -7,9 +7,8 @@ using UnityEngine.EventSystems;
 public class PlayerHint : ComponentBase, IUpdate, IPointerClickHandler
 {
     AudioSource _loopingAudioSource;
-    protected override void OnEnable()
+    void OnEnable()
     {
-        base.OnEnable();
         // The loop sound follows the enabled state and stops in OnDisable.
         _loopingAudioSource = SingletonTemplate<SoundManager>.Inst.PlaySound((int)SOUND_EFFECT.PLAYER_HINT, true);
     }

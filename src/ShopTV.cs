@@ -39,9 +39,8 @@ public class ShopTV : ComponentBase, IUpdate, IPointerClickHandler
 		}
 	}
 
-	protected override void OnEnable()
+	private void OnEnable()
 	{
-		base.OnEnable();
 		_curTime = 0;
 		_time = SingletonTemplate<ShopManager>.Inst.GetTVTime();
 		// A stored time of zero means the video is ready; any other value is a deadline in

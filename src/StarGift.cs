@@ -69,8 +69,6 @@ public class StarGift : SingletonTemplate<StarGift> {
         TimeSpan ts = new TimeSpan(DateTime.Now.Ticks);
         _countdown = (long)ts.TotalSeconds + MAX_COOLDOWN;
         _currentScore = 0;
-        // The hidden button gets no updates, so it is shown here.
-        if (_btnGift) _btnGift.gameObject.SetActive(true);
     }
 
     public bool IsCanGetGift()

@@ -22,7 +22,7 @@ public class LevelTests
     }
 
     /// <summary> Holds the joystick towards a screen point for some frames. </summary>
-    public static void Steer(GameRun game, int x, int y, int frames)
+    internal static void Steer(GameRun game, int x, int y, int frames)
     {
         game.Do($"drag {Stick} {x} {y}");
         game.Tick(frames);

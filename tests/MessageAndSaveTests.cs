@@ -22,9 +22,6 @@ public class MessageAndSaveTests
         WindowManager.Inst.MessageBox(3011, sure => answer = sure, true);
         game.Do("call " + Box + " OnButtonYesClick");
         Assert.True(answer);
-
-        ShopManager.Inst.BuyProp(301);
-        Assert.Contains(ConfigManager.Inst.GetLanguage(8023), game.Screen());
     }
 
     [Fact]

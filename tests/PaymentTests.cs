@@ -53,7 +53,7 @@ public class PaymentTests
     {
         var game = new GameRun();
         var order = Buy(game, "Alipay", null);
-        game.Tick(120);
+        game.TickUntil(() => FileUtil.Load<OrderData>(GameSetting.ORDER_DATA_PATH).AlipayOrderIdDict.ContainsKey(order.Id));
         Assert.Equal(0, ShopManager.Inst.GetCoin());
         var saved = FileUtil.Load<OrderData>(GameSetting.ORDER_DATA_PATH);
         long fourDaysAgo = (long)(DateTime.Now - new DateTime(1970, 1, 1)).TotalSeconds - 4 * 24 * 3600;

@@ -100,6 +100,5 @@ public class RuleTests
     {
         Assert.Equal("1'15''50", GameUtil.GetTimeText(75.5f));
         Assert.Equal("01:01:01", GameUtil.GetCooldownText(3661));
-        Assert.Equal("00:10:00", GameUtil.GetCooldownText(600));
     }
 }

@@ -92,11 +92,9 @@ public class LevelInvincibleButton : ComponentBase, IPointerClickHandler
         Effect.SetActive(false);
     }
 
-    /// <summary>
-    /// Reads Player.Main again without the null check used in OnPointerClick.
-    /// </summary>
     void OnOpenInvincible()
     {
+        if (Player.Main == null) return;
         Player.Main.InvincibleInEffect.SetActive(false);
         Player.Main.InvincibleEffect.SetActive(true);
     }

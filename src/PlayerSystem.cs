@@ -37,6 +37,7 @@ public class PlayerSystem : EcsSystem, IUpdate, ILateUpdate
             if (player.HealthPoint <= 0 && !player.IsInvincible)
             {
                 SingletonTemplate<EventAggregator>.Inst.Publish(new OnPlayerDead());
+                continue;
             }
 
             Attractor attractor = player.Attractor;

@@ -39,12 +39,15 @@ public class WindowOption : WindowBase
                     // The language is taken from the toggle's sibling index, not from the loop
                     // index, so both must agree.
                     SingletonTemplate<ConfigManager>.Inst.ChangeLanguage((ConfigManager.LanguageType)toggle.transform.GetSiblingIndex());
+                    _onStr = SingletonTemplate<ConfigManager>.Inst.GetLanguage(3005);
+                    _offStr = SingletonTemplate<ConfigManager>.Inst.GetLanguage(3006);
+                    MusicIsOn.text = ToggleMusic.isOn ? _onStr : _offStr;
+                    SoundIsOn.text = ToggleSound.isOn ? _onStr : _offStr;
                 }
             });
         }
 
-        // The on and off labels are read once in Init and are not read again after a language
-        // change.
+        // The on and off labels are read here and again after a language change.
         _onStr = SingletonTemplate<ConfigManager>.Inst.GetLanguage(3005);
         _offStr = SingletonTemplate<ConfigManager>.Inst.GetLanguage(3006);
         ToggleMusic.isOn = SingletonTemplate<SoundManager>.Inst.MusicOn;

@@ -183,4 +183,17 @@ public class LevelJobTests
         Assert.NotNull(Player.Main);
         Assert.Equal(0, AchievementManager.Inst.GetValue(AchievementType.Dead));
     }
+
+    [Fact]
+    public void WinningRightAfterAShieldThrowsNothing()
+    {
+        var game = Enter(101);
+        ShopManager.Inst.AddProp(401);
+        Steer(game, 300, 140, 150);
+        game.Do($"drag {Stick} 140 40");
+        game.Tick(40);
+        game.Do($"click {Hud}/UI/Invincible");
+        game.Tick(110);
+        Assert.True(game.IsOpen("WindowVictory"));
+    }
 }

@@ -48,7 +48,7 @@ public class MenuTests
         game.Tick(120);
         Assert.Contains("StarCount=\"1/9\"", game.Screen());
 
-        game.Do("call " + Chapters + " OnButtonRightClick");
+        game.Do("click " + Chapters + "/BtnRight");
         Assert.True(game.Window<ChapterAnimation>().IsPlaying);
         game.Tick(120);
         Assert.False(game.Window<ChapterAnimation>().IsPlaying);
@@ -75,16 +75,16 @@ public class MenuTests
         var game = WithStars();
         game.Do("call " + Main + " OnButtonGoClick");
         game.Tick(120);
-        game.Do("call " + Chapters + " OnButtonRightClick");
+        game.Do("click " + Chapters + "/BtnRight");
         game.Tick(120);
         game.Do("click " + Chapters + "/Trigger");
 
-        game.Do("call UIRoot/Popup/WindowUnlockChapter/Item1 OnButtonClick");
+        game.Do("click UIRoot/Popup/WindowUnlockChapter/Item1/UnlockButton");
         Assert.True(game.IsOpen("WindowGetMore"));
         Assert.False(ChapterManager.Inst.IsChapterUnlock(2));
 
         ShopManager.Inst.AddCoin(600);
-        game.Do("call UIRoot/Popup/WindowUnlockChapter/Item1 OnButtonClick");
+        game.Do("click UIRoot/Popup/WindowUnlockChapter/Item1/UnlockButton");
         Assert.True(ChapterManager.Inst.IsChapterUnlock(2));
         Assert.Equal(100, ShopManager.Inst.GetCoin());
         Assert.False(game.IsOpen("WindowUnlockChapter"));

@@ -22,6 +22,11 @@ public class MessageAndSaveTests
         WindowManager.Inst.MessageBox(3011, sure => answer = sure, true);
         game.Do("call " + Box + " OnButtonYesClick");
         Assert.True(answer);
+
+        MessageManager.Inst.Show(8023);
+        Assert.Contains(ConfigManager.Inst.GetLanguage(8023), game.Screen());
+        game.Tick(150);
+        Assert.DoesNotContain(ConfigManager.Inst.GetLanguage(8023), game.Screen());
     }
 
     [Fact]

@@ -84,7 +84,7 @@ public class PaymentTests
         Assert.True(game.IsOpen("WindowItemGet"));
 
         game.Do("call UIRoot/Message/WindowItemGet OnClose");
-        foreach (string key in new[] { "NOSUCHKEY", "" })
+        foreach (string key in new[] { "NOSUCHKEY", "", "WELCOME" })
         {
             game.Do($"click {ShopTests.Shop}/Items/Item(Clone)[3]/Buy");
             game.Do("call UIRoot/Popup/WindowCDKeyReceive OnInputCDKeyButtonClick");

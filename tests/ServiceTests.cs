@@ -17,7 +17,9 @@ public class ServiceTests
         Assert.Contains("Progress=\"10/10\"", game.Screen());
         Assert.True(game.IsOpen("UIRoot/Popup/WindowAchievement/TrophyHint"));
 
-        game.Do($"call {item} OnButtonReceiveClick");
+        game.Do("click UIRoot/Popup/WindowAchievement/List/Item(Clone)[0]/ButtonReceive");
+        Assert.Equal(0, ShopManager.Inst.GetCoin());
+        game.Do($"click {item}/ButtonReceive");
         Assert.Equal(50, ShopManager.Inst.GetCoin());
         Assert.True(AchievementManager.Inst.IsReceived(4));
         Assert.False(game.IsOpen("UIRoot/Popup/WindowAchievement/TrophyHint"));

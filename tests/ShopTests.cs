@@ -78,20 +78,22 @@ public class ShopTests
         game.Tick(2);
         game.Do($"click {Shop}/Attire/Skins/Item(Clone)");
         Assert.Contains("Buy/Text=\"300\"", game.Screen());
-        game.Do($"call {Shop}/Attire OnBuyButtonClick");
+        game.Do($"click {Shop}/Attire/Buy");
         Assert.False(ShopManager.Inst.IsOwn(102));
 
         ShopManager.Inst.AddCoin(600);
-        game.Do($"call {Shop}/Attire OnBuyButtonClick");
+        game.Do($"click {Shop}/Attire/Buy");
         Assert.True(ShopManager.Inst.IsOwn(102));
         Assert.Equal(101, PlayerManager.Inst.GetSkin());
-        game.Do($"call {Shop}/Attire OnBuyButtonClick");
+        game.Do($"click {Shop}/Attire/Buy");
         Assert.Equal(102, PlayerManager.Inst.GetSkin());
+        game.Do($"click {Shop}/Attire/Buy");
+        Assert.Equal(300, ShopManager.Inst.GetCoin());
         Assert.Contains("Buy/Text=\"" + ConfigManager.Inst.GetLanguage(2612) + "\"", game.Screen());
 
         game.Do($"click UIRoot/Popup/WindowShop/Attire/Tails/Item(Clone)[1]");
-        game.Do($"call {Shop}/Attire OnBuyButtonClick");
-        game.Do($"call {Shop}/Attire OnBuyButtonClick");
+        game.Do($"click {Shop}/Attire/Buy");
+        game.Do($"click {Shop}/Attire/Buy");
         Assert.Equal(202, PlayerManager.Inst.GetTail());
         Assert.Equal(0, ShopManager.Inst.GetCoin());
         Assert.Equal("skin_102(Clone)", PlayerManager.Inst.LoadCurrentSkin().name);
@@ -106,7 +108,7 @@ public class ShopTests
         game.Tick(2);
         Assert.Equal(100, ShopManager.Inst.GetCoin());
         Assert.True(game.IsOpen(Shop + "/TV/Mask"));
-        Assert.Matches("TV/Time=\"00:(29:5.|30:00)\"", game.Screen());
+        Assert.Matches("TV/Mask/Time=\"00:(29:5.|30:00)\"", game.Screen());
         game.Do($"click {Shop}/TV");
         Assert.Equal(100, ShopManager.Inst.GetCoin());
     }

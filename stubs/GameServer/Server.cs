@@ -26,6 +26,7 @@ namespace GameServer
     {
         private readonly HttpListener _listener = new HttpListener();
         private readonly Dictionary<string, JsonElement> _giftCodes = new Dictionary<string, JsonElement>();
+        private readonly ConcurrentDictionary<string, bool> _usedGiftCodes = new ConcurrentDictionary<string, bool>();
 
         public readonly ConcurrentDictionary<string, Order> Orders = new ConcurrentDictionary<string, Order>();
 
@@ -121,6 +122,11 @@ namespace GameServer
             if (string.IsNullOrEmpty(code) || !_giftCodes.TryGetValue(code, out JsonElement items))
             {
                 return "{\"error\":\"invalid code\"}";
+            }
+            // 每个码只能兑换一次
+            if (!_usedGiftCodes.TryAdd(code, true))
+            {
+                return "{\"error\":\"code already used\"}";
             }
             return "{\"items\":" + items.GetRawText() + "}";
         }

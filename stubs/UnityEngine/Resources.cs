@@ -226,6 +226,13 @@ namespace UnityEngine
                 foreach (var item in e.EnumerateArray()) list.Add(Convert(item, t.GetGenericArguments()[0], root, file));
                 return list;
             }
+            if (typeof(Events.UnityEvent).IsAssignableFrom(t))
+            {
+                // ["@path", "Method"]: a persistent call
+                var ev = (Events.UnityEvent)Activator.CreateInstance(t);
+                ev._persistent.Add(new KeyValuePair<GameObject, string>((GameObject)Convert(e[0], typeof(GameObject), root, file), e[1].GetString()));
+                return ev;
+            }
             if (e.ValueKind == JsonValueKind.Object)
             {
                 var obj = Activator.CreateInstance(t, true);
@@ -362,6 +369,11 @@ namespace UnityEngine
             if (v is Events.UnityEventBase)
             {
                 result = Activator.CreateInstance(t);
+                if (v is Events.UnityEvent ev)
+                {
+                    foreach (var p in ev._persistent)
+                        ((Events.UnityEvent)result)._persistent.Add(new KeyValuePair<GameObject, string>(map.TryGetValue(p.Key, out var to) ? (GameObject)to : p.Key, p.Value));
+                }
                 return true;
             }
             if (t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t) && (t.Namespace == null || !t.Namespace.StartsWith("System")))

@@ -14,11 +14,14 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         private readonly List<UnityAction> _calls = new List<UnityAction>();
+        // Persistent calls set in a prefab (object, method name); Instantiate keeps them, remapped.
+        internal readonly List<KeyValuePair<GameObject, string>> _persistent = new List<KeyValuePair<GameObject, string>>();
 
         public void AddListener(UnityAction call) => _calls.Add(call);
 
         public void Invoke()
         {
+            foreach (var p in _persistent.ToArray()) p.Key.SendMessage(p.Value);
             foreach (var call in _calls.ToArray()) call();
         }
     }

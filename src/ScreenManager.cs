@@ -15,11 +15,6 @@ public class ScreenManager : SingletonTemplate<ScreenManager>
             Animator anim = GameObject.Instantiate(Resources.Load<Animator>("UI/Menu_switch"));
             UIManager.Inst.Add(anim.transform, UILayer.Top);
             _switch = anim.GetComponent<SwitchAnimator>();
-            if (_switch == null)
-            {
-                _switch = anim.gameObject.AddComponent<SwitchAnimator>();
-            }
-            _switch.Anim = anim;
         }
         _switch.Play(isIn, callback);
     }

@@ -18,8 +18,7 @@ namespace GameServer
         public string Id;
         public string Kind;   // "alipay" 或 "weixin"
         public string ShopId;
-        public string Raw;
-        public bool Paid;
+        internal bool Paid;
     }
 
     public class Server
@@ -141,7 +140,7 @@ namespace GameServer
             string shopId = kind == "alipay"
                 ? HttpUtility.ParseQueryString(raw ?? string.Empty)["passback_params"]
                 : Regex.Match(raw ?? string.Empty, "<attach>(.*?)</attach>").Groups[1].Value;
-            Orders.TryAdd(tradeNo, new Order { Id = tradeNo, Kind = kind, ShopId = shopId, Raw = raw });
+            Orders.TryAdd(tradeNo, new Order { Id = tradeNo, Kind = kind, ShopId = shopId });
             return "success";
         }
 

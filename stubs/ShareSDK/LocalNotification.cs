@@ -9,12 +9,8 @@ namespace cn.sharesdk.unity3d
     {
         public class Scheduled
         {
-            public int id;
             public long delayMs;
-            public long repeatMs;
-            public string title;
             public string message;
-            public string bigIcon;
         }
 
         public static readonly List<Scheduled> Notifications = new List<Scheduled>();
@@ -26,12 +22,12 @@ namespace cn.sharesdk.unity3d
 
         public static void SendNotification(int id, long delayMs, string title, string message, Color32 bgColor, bool sound = true, bool vibrate = true, bool lights = true, string bigIcon = "")
         {
-            Add(id, delayMs, 0, title, message, bigIcon);
+            Add(id, delayMs, 0, title, message);
         }
 
         public static void SendRepeatingNotification(int id, long delayMs, long timeoutMs, string title, string message, Color32 bgColor, bool sound = true, bool vibrate = true, bool lights = true, string bigIcon = "")
         {
-            Add(id, delayMs, timeoutMs, title, message, bigIcon);
+            Add(id, delayMs, timeoutMs, title, message);
         }
 
         public static void ClearNotifications()
@@ -40,15 +36,11 @@ namespace cn.sharesdk.unity3d
             Debug.Log("LocalNotification cleared");
         }
 
-        private static void Add(int id, long delayMs, long repeatMs, string title, string message, string bigIcon)
+        private static void Add(int id, long delayMs, long repeatMs, string title, string message)
         {
             Scheduled notification = new Scheduled();
-            notification.id = id;
             notification.delayMs = delayMs;
-            notification.repeatMs = repeatMs;
-            notification.title = title;
             notification.message = message;
-            notification.bigIcon = bigIcon;
             Notifications.Add(notification);
             Debug.Log("LocalNotification " + id + " in " + delayMs + " ms" + (repeatMs > 0 ? " every " + repeatMs + " ms" : "") + ": " + title + " - " + message);
         }

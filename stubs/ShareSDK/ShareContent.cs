@@ -37,7 +37,7 @@ namespace cn.sharesdk.unity3d
             _shareParams["hidePlatforms"] = platforms;
         }
 
-        public Hashtable GetShareParams()
+        internal Hashtable GetShareParams()
         {
             return _shareParams;
         }

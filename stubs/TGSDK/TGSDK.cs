@@ -10,18 +10,14 @@ namespace Together
         public static Action<string> AdRewardFailedCallback;
         public static Action<string> AdCloseCallback;
 
-        private static bool _debugModel;
-        private static string _appId;
         private static bool _preloaded;
 
         public static void SetDebugModel(bool debug)
         {
-            _debugModel = debug;
         }
 
         public static void Initialize(string appId)
         {
-            _appId = appId;
             Debug.Log("TGSDK Initialize " + appId);
         }
 

@@ -11,7 +11,7 @@ namespace UniRx
         }
     }
 
-    public static class Disposable
+    internal static class Disposable
     {
         public static readonly IDisposable Empty = new EmptyDisposable();
 

@@ -4,19 +4,10 @@ using System.Collections.Generic;
 
 namespace UniRx
 {
-    public class ReactiveProperty<T> : IObservable<T>, IDisposable
+    public class ReactiveProperty<T> : IObservable<T>
     {
         private T _value;
         private readonly Subject<T> _subject = new Subject<T>();
-
-        public ReactiveProperty()
-        {
-        }
-
-        public ReactiveProperty(T initialValue)
-        {
-            _value = initialValue;
-        }
 
         public T Value
         {
@@ -37,11 +28,6 @@ namespace UniRx
         {
             observer.OnNext(_value);
             return _subject.Subscribe(observer);
-        }
-
-        public void Dispose()
-        {
-            _subject.OnCompleted();
         }
 
         public override string ToString()

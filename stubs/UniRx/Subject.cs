@@ -4,11 +4,10 @@ using System.Collections.Generic;
 
 namespace UniRx
 {
-    public class Subject<T> : IObserver<T>, IObservable<T>
+    public class Subject<T> : IObservable<T>
     {
         private readonly List<IObserver<T>> _observers = new List<IObserver<T>>();
         private bool _isStopped;
-        private Exception _error;
 
         public void OnNext(T value)
         {
@@ -19,19 +18,7 @@ namespace UniRx
                 observer.OnNext(value);
         }
 
-        public void OnError(Exception error)
-        {
-            if (_isStopped)
-                return;
-            _isStopped = true;
-            _error = error;
-            var observers = _observers.ToArray();
-            _observers.Clear();
-            foreach (var observer in observers)
-                observer.OnError(error);
-        }
-
-        public void OnCompleted()
+        internal void OnCompleted()
         {
             if (_isStopped)
                 return;
@@ -48,10 +35,7 @@ namespace UniRx
                 throw new ArgumentNullException("observer");
             if (_isStopped)
             {
-                if (_error != null)
-                    observer.OnError(_error);
-                else
-                    observer.OnCompleted();
+                observer.OnCompleted();
                 return Disposable.Empty;
             }
             _observers.Add(observer);

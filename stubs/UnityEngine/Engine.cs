@@ -10,9 +10,9 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        public const float FrameTime = 1f / 60f;
+        internal const float FrameTime = 1f / 60f;
 
-        public static string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
+        internal static string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         internal static readonly List<GameObject> _objects = new List<GameObject>();
         internal static readonly List<Component> _components = new List<Component>();
@@ -24,7 +24,7 @@ namespace UnityEngine
         // All live GameObjects of the world (prefab templates loaded by Resources are not in it).
         public static List<GameObject> Objects => _objects;
 
-        public static void Frame()
+        internal static void Frame()
         {
             Time.frameCount++;
             Time.realtimeSinceStartup += FrameTime;
@@ -55,8 +55,6 @@ namespace UnityEngine
         {
             for (int i = 0; i < n; i++) Frame();
         }
-
-        public static void Seconds(float s) => Frames((int)Math.Round(s / FrameTime));
 
         public static void Reset()
         {
@@ -314,7 +312,7 @@ namespace UnityEngine
                     continue;
                 }
                 object y = top.Current;
-                if (y is IEnumerator nested && !(y is CustomYieldInstruction))
+                if (y is IEnumerator nested)
                 {
                     co._stack.Push(nested);
                     continue;
@@ -483,9 +481,9 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float time { get; internal set; }
-        public static float realtimeSinceStartup { get; internal set; }
-        public static int frameCount { get; internal set; }
+        internal static float time { get; set; }
+        internal static float realtimeSinceStartup { get; set; }
+        internal static int frameCount { get; set; }
 
         private static float _timeScale = 1;
 
@@ -517,19 +515,12 @@ namespace UnityEngine
     }
 
     // Waits while keepWaiting is true (WWW derives from it).
-    public abstract class CustomYieldInstruction : IEnumerator
+    public abstract class CustomYieldInstruction
     {
-        public abstract bool keepWaiting { get; }
-
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public virtual void Reset() { }
+        internal abstract bool keepWaiting { get; }
     }
 
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone => true;
-    }
+    public class AsyncOperation : YieldInstruction { }
 
     public sealed class Coroutine : YieldInstruction
     {

@@ -6,7 +6,7 @@ namespace UnityEngine.EventSystems
 {
     public abstract class UIBehaviour : MonoBehaviour
     {
-        public virtual bool IsActive() => isActiveAndEnabled;
+        internal bool IsActive() => isActiveAndEnabled;
     }
 
     public abstract class BaseRaycaster : UIBehaviour { }
@@ -14,21 +14,13 @@ namespace UnityEngine.EventSystems
     public class PointerEventData
     {
         public Vector2 position;
-        public Vector2 delta;
-        public Vector2 pressPosition;
-
-        public PointerEventData(EventSystem eventSystem) { }
     }
-
-    public class EventSystem : UIBehaviour { }
 
     public interface IEventSystemHandler { }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+    internal interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    internal interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+    internal interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 
     // Delivers a touch to an object as the input module would: to the enabled handlers on the
     // object, or on its nearest ancestor that has one.
@@ -62,11 +54,8 @@ namespace UnityEngine.EventSystems
             {
                 _dragTarget = Handler<IDragHandler>(go);
                 if (_dragTarget == null) return;
-                _dragData = new PointerEventData(null) { position = screenPos, pressPosition = screenPos };
-                var begin = _dragData;
-                Execute<IBeginDragHandler>(_dragTarget, h => h.OnBeginDrag(begin), false);
+                _dragData = new PointerEventData { position = screenPos };
             }
-            _dragData.delta = screenPos - _dragData.position;
             _dragData.position = screenPos;
             var data = _dragData;
             Execute<IDragHandler>(_dragTarget, h => h.OnDrag(data), false);
@@ -74,10 +63,9 @@ namespace UnityEngine.EventSystems
 
         public static void Release(GameObject go)
         {
-            var data = _dragData ?? NewData(go);
-            Execute<IPointerUpHandler>(go, h => h.OnPointerUp(data));
             if (_dragTarget != null)
             {
+                var data = _dragData;
                 var target = _dragTarget;
                 _dragTarget = null;
                 _dragData = null;
@@ -95,7 +83,7 @@ namespace UnityEngine.EventSystems
                 var cam = canvas != null ? canvas.worldCamera : null;
                 pos = cam != null ? (Vector2)cam.WorldToScreenPoint(go.transform.position) : (Vector2)go.transform.position;
             }
-            return new PointerEventData(null) { position = pos, pressPosition = pos };
+            return new PointerEventData { position = pos };
         }
 
         private static List<T> Handlers<T>(GameObject go) where T : class, IEventSystemHandler

@@ -54,14 +54,10 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
-        public static void LogException(Exception exception) => Console.WriteLine("Exception: " + exception);
+        internal static void LogException(Exception exception) => Console.WriteLine("Exception: " + exception);
         public static void DrawLine(Vector3 start, Vector3 end) { }
     }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute { }
 
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Method)]
     public sealed class ExecuteInEditMode : Attribute { }
@@ -97,5 +93,5 @@ namespace UnityEngine.Analytics
 namespace UnityEngine.SceneManagement
 {
     // The game imports the namespace; there is one scene and nothing loads another.
-    public static class SceneManager { }
+    internal static class SceneManager { }
 }

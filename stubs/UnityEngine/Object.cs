@@ -50,8 +50,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => Cloner.Instantiate(original, null, true);
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Cloner.Instantiate(original, parent, false);
-
         public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
             => Cloner.Instantiate(original, parent, instantiateInWorldSpace);
 
@@ -69,12 +67,6 @@ namespace UnityEngine
         }
     }
 
-    public enum SendMessageOptions
-    {
-        RequireReceiver,
-        DontRequireReceiver,
-    }
-
     public sealed class GameObject : Object
     {
         internal Transform _transform;
@@ -82,9 +74,7 @@ namespace UnityEngine
         internal bool _activeSelf = true;
         internal bool _inWorld;
 
-        public string tag = "Untagged";
-
-        public GameObject() : this("New Game Object") { }
+        internal string tag = "Untagged";
 
         public GameObject(string name) : this(name, true) { }
 
@@ -151,7 +141,7 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-        public Component AddComponent(Type type)
+        internal Component AddComponent(Type type)
         {
             if (typeof(Transform).IsAssignableFrom(type))
             {
@@ -176,14 +166,14 @@ namespace UnityEngine
             return default;
         }
 
-        public Component GetComponent(Type type)
+        internal Component GetComponent(Type type)
         {
             foreach (var c in _components)
                 if (type.IsInstanceOfType(c)) return c;
             return null;
         }
 
-        public T[] GetComponents<T>()
+        internal T[] GetComponents<T>()
         {
             var list = new List<T>();
             foreach (var c in _components)
@@ -213,7 +203,7 @@ namespace UnityEngine
                 Collect(child.gameObject, includeInactive, list);
         }
 
-        public T GetComponentInParent<T>()
+        internal T GetComponentInParent<T>()
         {
             for (Transform t = _transform; t != null; t = t._parent)
             {
@@ -223,11 +213,9 @@ namespace UnityEngine
             return default;
         }
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
+        public void SendMessage(string methodName) => SendMessage(methodName, null);
 
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        internal void SendMessage(string methodName, object value)
         {
             bool received = false;
             if (activeInHierarchy && _inWorld)
@@ -235,7 +223,7 @@ namespace UnityEngine
                 foreach (var c in _components.ToArray())
                     if (c is MonoBehaviour && !c._destroyed && Engine.CallByName(c, methodName, value)) received = true;
             }
-            if (!received && options == SendMessageOptions.RequireReceiver)
+            if (!received)
                 Debug.LogError("SendMessage " + methodName + " has no receiver! (" + name + ")");
         }
 
@@ -269,28 +257,18 @@ namespace UnityEngine
         public GameObject gameObject => _gameObject;
         public Transform transform => _gameObject._transform;
 
-        public string tag
-        {
-            get { return _gameObject.tag; }
-            set { _gameObject.tag = value; }
-        }
-
         public override string name
         {
             get { return _gameObject.name; }
             set { _gameObject.name = value; }
         }
 
-        public bool CompareTag(string tag) => _gameObject.tag == tag;
+        internal bool CompareTag(string tag) => _gameObject.tag == tag;
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => _gameObject.GetComponent(type);
-        public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
+        internal T[] GetComponents<T>() => _gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => _gameObject.GetComponentInParent<T>();
-        public void SendMessage(string methodName) => _gameObject.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => _gameObject.SendMessage(methodName, value);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => _gameObject.SendMessage(methodName, value, options);
+        internal void SendMessage(string methodName) => _gameObject.SendMessage(methodName);
 
         // Hooks for the engine's own components when they are switched on or off.
         internal virtual void OnEngineEnable() { }
@@ -313,7 +291,7 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled => _onEnabled;
+        internal bool isActiveAndEnabled => _onEnabled;
     }
 
     public class MonoBehaviour : Behaviour

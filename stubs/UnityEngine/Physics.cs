@@ -78,7 +78,7 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public float mass = 1;
-        public float gravityScale = 1;
+        internal float gravityScale = 1;
         [NonSerialized] private Vector2 _force;
 
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
@@ -95,10 +95,7 @@ namespace UnityEngine
         }
     }
 
-    public class Collider2D : Behaviour
-    {
-        public bool isTrigger;
-    }
+    public class Collider2D : Behaviour { }
 
     public class CircleCollider2D : Collider2D
     {

@@ -7,7 +7,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public static class Screen
+    internal static class Screen
     {
         public static int width => 1280;
         public static int height => 720;
@@ -16,7 +16,6 @@ namespace UnityEngine
     // Orthographic, on the fixed 1280x720 screen.
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5;
 
         public static Camera main
@@ -52,8 +51,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
-        public Material material;
         public int sortingOrder;
     }
 
@@ -72,7 +69,7 @@ namespace UnityEngine
     {
         public bool overrideSorting;
         public int sortingOrder;
-        public Camera worldCamera;
+        internal Camera worldCamera;
     }
 
     public class CanvasRenderer : Component { }

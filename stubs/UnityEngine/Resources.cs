@@ -24,7 +24,7 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
-        public float length => 1f;
+        internal float length => 1f;
     }
 
     public static class Resources
@@ -33,9 +33,7 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
-        public static Object Load(string path) => Load(path, typeof(Object));
-
-        public static Object Load(string path, Type type)
+        internal static Object Load(string path, Type type)
         {
             string file = Path.Combine(Engine.ResourcesPath, path);
             if (type == typeof(TextAsset))
@@ -314,7 +312,7 @@ namespace UnityEngine
 
         private static bool IsEngineType(Type t) => t.Namespace != null && t.Namespace.StartsWith("UnityEngine");
 
-        // Unity's serialized fields: public or [SerializeField], not [NonSerialized], not readonly;
+        // Unity's serialized fields: public, not [NonSerialized], not readonly;
         // the engine's own components keep all their (non-[NonSerialized]) state.
         internal static FieldInfo[] SerializedFields(Type type)
         {
@@ -325,7 +323,7 @@ namespace UnityEngine
                 foreach (var f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 {
                     if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
-                    if (f.IsPublic || IsEngineType(t) || f.IsDefined(typeof(SerializeField), false)) list.Add(f);
+                    if (f.IsPublic || IsEngineType(t)) list.Add(f);
                 }
             }
             return _fields[type] = list.ToArray();

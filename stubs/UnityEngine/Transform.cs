@@ -29,13 +29,13 @@ namespace UnityEngine
             set { _localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
         }
 
-        public Vector3 eulerAngles
+        internal Vector3 eulerAngles
         {
             get { return rotation.eulerAngles; }
             set { rotation = Quaternion.Euler(value); }
         }
 
-        public Vector3 lossyScale
+        internal Vector3 lossyScale
         {
             get
             {
@@ -73,8 +73,6 @@ namespace UnityEngine
         public Transform GetChild(int index) => _children[index];
 
         public int GetSiblingIndex() => _parent == null ? 0 : _parent._children.IndexOf(this);
-
-        public void SetParent(Transform parent) => SetParent(parent, true);
 
         public void SetParent(Transform parent, bool worldPositionStays)
         {
@@ -128,7 +126,7 @@ namespace UnityEngine
             Vertical,
         }
 
-        public Vector2 sizeDelta;
+        internal Vector2 sizeDelta;
 
         public Vector2 anchoredPosition
         {
@@ -136,7 +134,7 @@ namespace UnityEngine
             set { _localPosition = new Vector3(value.x, value.y, _localPosition.z); }
         }
 
-        public Rect rect => new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y);
+        public Rect rect => new Rect(sizeDelta.x, sizeDelta.y);
 
         public void SetSizeWithCurrentAnchors(Axis axis, float size)
         {

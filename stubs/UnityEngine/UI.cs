@@ -19,7 +19,7 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => _calls.Add(call);
 
-        public void Invoke()
+        internal void Invoke()
         {
             foreach (var p in _persistent.ToArray()) p.Key.SendMessage(p.Value);
             foreach (var call in _calls.ToArray()) call();
@@ -32,7 +32,7 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction<T0> call) => _calls.Add(call);
 
-        public void Invoke(T0 arg0)
+        internal void Invoke(T0 arg0)
         {
             foreach (var call in _calls.ToArray()) call(arg0);
         }
@@ -68,7 +68,7 @@ namespace UnityEngine.UI
     {
         public bool interactable = true;
 
-        public bool IsInteractable() => interactable;
+        internal bool IsInteractable() => interactable;
     }
 
     public class Button : Selectable, IPointerClickHandler
@@ -89,7 +89,7 @@ namespace UnityEngine.UI
         public class ToggleEvent : UnityEvent<bool> { }
 
         public ToggleEvent onValueChanged = new ToggleEvent();
-        public ToggleGroup group;
+        internal ToggleGroup group;
         private bool m_IsOn;
 
         // Setting a new value fires onValueChanged; within a group, switching on turns the others off.
@@ -102,7 +102,7 @@ namespace UnityEngine.UI
                 m_IsOn = value;
                 if (group != null && group.IsActive() && IsActive())
                 {
-                    if (m_IsOn || (!group.AnyTogglesOn() && !group.allowSwitchOff))
+                    if (m_IsOn || (!group.AnyTogglesOn()))
                     {
                         m_IsOn = true;
                         group.NotifyToggleOn(this);
@@ -119,17 +119,15 @@ namespace UnityEngine.UI
         }
     }
 
-    public class ToggleGroup : UIBehaviour
+    internal class ToggleGroup : UIBehaviour
     {
-        public bool allowSwitchOff;
-
         private IEnumerable<Toggle> Toggles()
         {
             foreach (var c in Engine._components.ToArray())
                 if (c is Toggle t && t.group == this && !t._destroyed) yield return t;
         }
 
-        public bool AnyTogglesOn()
+        internal bool AnyTogglesOn()
         {
             foreach (var t in Toggles())
                 if (t.isOn) return true;

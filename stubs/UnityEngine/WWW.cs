@@ -22,14 +22,12 @@ namespace UnityEngine
             Task.Run(() => Send(url, postData));
         }
 
-        public bool isDone { get { return _isDone; } }
-
         // 与 Unity 相同：没完成或出错时为空串
         public string text { get { return _isDone ? _text : string.Empty; } }
 
         public string error { get { return _isDone ? _error : null; } }
 
-        public override bool keepWaiting { get { return !_isDone; } }
+        internal override bool keepWaiting { get { return !_isDone; } }
 
         private static string Redirect(string url)
         {

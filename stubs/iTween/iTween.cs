@@ -8,25 +8,10 @@ public class iTween : MonoBehaviour
 {
     public enum EaseType
     {
-        easeInQuad,
-        easeOutQuad,
-        easeInOutQuad,
-        easeInCubic,
-        easeOutCubic,
-        easeInOutCubic,
-        easeInSine,
-        easeOutSine,
-        easeInOutSine,
-        easeInExpo,
         easeOutExpo,
-        easeInOutExpo,
         easeInCirc,
-        easeOutCirc,
-        easeInOutCirc,
         linear,
         easeInBack,
-        easeOutBack,
-        easeInOutBack,
     }
 
     // iTween's defaults when the arguments name no time or ease.
@@ -271,51 +256,14 @@ public class iTween : MonoBehaviour
     private static float Ease(EaseType type, float t)
     {
         const float s = 1.70158f;
-        const float s2 = s * 1.525f;
         switch (type)
         {
-            case EaseType.easeInQuad:
-                return t * t;
-            case EaseType.easeOutQuad:
-                return t * (2f - t);
-            case EaseType.easeInOutQuad:
-                return t < 0.5f ? 2f * t * t : 1f - MathF.Pow(-2f * t + 2f, 2) / 2f;
-            case EaseType.easeInCubic:
-                return t * t * t;
-            case EaseType.easeOutCubic:
-                return 1f - MathF.Pow(1f - t, 3);
-            case EaseType.easeInOutCubic:
-                return t < 0.5f ? 4f * t * t * t : 1f - MathF.Pow(-2f * t + 2f, 3) / 2f;
-            case EaseType.easeInSine:
-                return 1f - MathF.Cos(t * MathF.PI / 2f);
-            case EaseType.easeOutSine:
-                return MathF.Sin(t * MathF.PI / 2f);
-            case EaseType.easeInOutSine:
-                return -(MathF.Cos(MathF.PI * t) - 1f) / 2f;
-            case EaseType.easeInExpo:
-                return t <= 0f ? 0f : MathF.Pow(2f, 10f * t - 10f);
             case EaseType.easeOutExpo:
                 return t >= 1f ? 1f : 1f - MathF.Pow(2f, -10f * t);
-            case EaseType.easeInOutExpo:
-                if (t <= 0f || t >= 1f)
-                    return t <= 0f ? 0f : 1f;
-                return t < 0.5f ? MathF.Pow(2f, 20f * t - 10f) / 2f : (2f - MathF.Pow(2f, -20f * t + 10f)) / 2f;
             case EaseType.easeInCirc:
                 return 1f - MathF.Sqrt(1f - t * t);
-            case EaseType.easeOutCirc:
-                return MathF.Sqrt(1f - (t - 1f) * (t - 1f));
-            case EaseType.easeInOutCirc:
-                return t < 0.5f
-                    ? (1f - MathF.Sqrt(1f - 4f * t * t)) / 2f
-                    : (MathF.Sqrt(1f - MathF.Pow(-2f * t + 2f, 2)) + 1f) / 2f;
             case EaseType.easeInBack:
                 return t * t * ((s + 1f) * t - s);
-            case EaseType.easeOutBack:
-                return 1f + (s + 1f) * MathF.Pow(t - 1f, 3) + s * MathF.Pow(t - 1f, 2);
-            case EaseType.easeInOutBack:
-                return t < 0.5f
-                    ? MathF.Pow(2f * t, 2) * ((s2 + 1f) * 2f * t - s2) / 2f
-                    : (MathF.Pow(2f * t - 2f, 2) * ((s2 + 1f) * (2f * t - 2f) + s2) + 2f) / 2f;
             default:
                 return t;
         }

@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 
 namespace UniRx.Triggers
 {
-    public class ObservableDragTrigger : MonoBehaviour, IDragHandler
+    internal class ObservableDragTrigger : MonoBehaviour, IDragHandler
     {
         private Subject<PointerEventData> _onDrag;
 

@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 
 namespace UniRx.Triggers
 {
-    public class ObservableEndDragTrigger : MonoBehaviour, IEndDragHandler
+    internal class ObservableEndDragTrigger : MonoBehaviour, IEndDragHandler
     {
         private Subject<PointerEventData> _onEndDrag;
 

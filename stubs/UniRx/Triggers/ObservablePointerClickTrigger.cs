@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 
 namespace UniRx.Triggers
 {
-    public class ObservablePointerClickTrigger : MonoBehaviour, IPointerClickHandler
+    internal class ObservablePointerClickTrigger : MonoBehaviour, IPointerClickHandler
     {
         private Subject<PointerEventData> _onPointerClick;
 

@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 
 namespace UniRx.Triggers
 {
-    public class ObservablePointerDownTrigger : MonoBehaviour, IPointerDownHandler
+    internal class ObservablePointerDownTrigger : MonoBehaviour, IPointerDownHandler
     {
         private Subject<PointerEventData> _onPointerDown;
 

@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace UniRx.Triggers
 {
-    public class ObservableTrigger2DTrigger : MonoBehaviour
+    internal class ObservableTrigger2DTrigger : MonoBehaviour
     {
         private Subject<Collider2D> _onTriggerEnter2D;
         private Subject<Collider2D> _onTriggerExit2D;

@@ -43,7 +43,7 @@ public class HostCommands
             case "down":
                 return WithObject(arg, go => EventDispatcher.PointerDown(go));
             case "release":
-                return WithObject(arg, go => EventDispatcher.Release(go));
+                return WithObject(arg, go => EventDispatcher.Release());
             case "drag":
                 return Drag(arg);
             case "call":

@@ -61,7 +61,7 @@ namespace UnityEngine.EventSystems
             Execute<IDragHandler>(_dragTarget, h => h.OnDrag(data), false);
         }
 
-        public static void Release(GameObject go)
+        public static void Release()
         {
             if (_dragTarget != null)
             {

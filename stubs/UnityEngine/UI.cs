@@ -102,7 +102,7 @@ namespace UnityEngine.UI
                 m_IsOn = value;
                 if (group != null && group.IsActive() && IsActive())
                 {
-                    if (m_IsOn || (!group.AnyTogglesOn()))
+                    if (m_IsOn || !group.AnyTogglesOn())
                     {
                         m_IsOn = true;
                         group.NotifyToggleOn(this);

@@ -41,10 +41,11 @@ public class BubbleSystem : EcsSystem, IUpdate
         Damage damage = collider.GetComponent<Damage>();
         Bubble bubble2 = collider.GetComponent<Bubble>();
 
-        if (bubble2 != null && bubble.Player!=null)
+        if (bubble2 != null && bubble2.enabled && bubble.Player!=null)
         {
-            SetButtle(bubble2,bubble.Player);
+            Player carried = bubble.Player;
             DestroyBubble(bubble);
+            SetButtle(bubble2,carried);
             return;
         }
 
@@ -83,7 +84,8 @@ public class BubbleSystem : EcsSystem, IUpdate
     }
     /// <summary>
     /// Resets the player's gravity and jump boost. An empty bubble is never destroyed here, and
-    /// clearing Player first stops a second explosion.
+    /// clearing Player first stops a second explosion; a popping bubble is disabled, so it takes
+    /// no player handed over.
     /// </summary>
     private void DestroyBubble(Bubble bubble)
     {
@@ -92,6 +94,7 @@ public class BubbleSystem : EcsSystem, IUpdate
             bubble.Player.Attractor.GravityFactor = 1;
             bubble.Player.Attractor.JumpImpulse = 0;
             bubble.Player = null;
+            bubble.enabled = false;
             Animator animator = bubble.GetComponentInChildren<Animator>();
             animator.Play("bubble_explode");
             bubble.StartCoroutine(OnDestroy(bubble));
@@ -122,7 +125,7 @@ public class BubbleSystem : EcsSystem, IUpdate
                 {
                     DestroyBubble(bubble);
                 }
-                if (bubble.OnHurt)
+                else if (bubble.OnHurt)
                 {
                     OnHurt(bubble);
                 }

@@ -34,7 +34,7 @@ public class NotificationManager : SingletonTemplate<NotificationManager>
             {
                 string matter = ConfigManager.Inst.GetLanguage(kv.Value.title);
                 string eventCount = ConfigManager.Inst.GetLanguage(kv.Value.text);
-                LocalNotification.SendNotification(1, remainSeconds * 1000, matter, eventCount, new Color32(0xff, 0x44, 0x44, 0xff), true, true, true, "");
+                LocalNotification.SendNotification(kv.Key, remainSeconds * 1000, matter, eventCount, new Color32(0xff, 0x44, 0x44, 0xff), true, true, true, "");
             }
         }
     }
@@ -43,7 +43,7 @@ public class NotificationManager : SingletonTemplate<NotificationManager>
     {
         LocalNotification.SendNotification(1, 5000, "Title", "Long message text", new Color32(0xff, 0x44, 0x44, 0xff), true, true, true, "");
         DateTime dateTime = System.DateTime.Now.AddMilliseconds(5000);
-        LocalNotification.SendNotification(1, new TimeSpan(dateTime.Ticks), "Title", "Long message text", new Color32(0xff, 0x44, 0x44, 0xff), true, true, true, "");
+        LocalNotification.SendNotification(1, dateTime - System.DateTime.Now, "Title", "Long message text", new Color32(0xff, 0x44, 0x44, 0xff), true, true, true, "");
     }
 
     public void OneTimeBigIcon()

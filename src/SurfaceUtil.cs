@@ -90,7 +90,7 @@ public static class SurfaceUtil
                 }
                 else
                 {
-                    sd = ptToPos.magnitude - proj;
+                    sd = (ptToPos - tg * proj).magnitude;
                 }
             }
 

@@ -83,51 +83,50 @@ public class WindowLevel : WindowBase, IUpdate
     public void ReadyAnimation()
     {
         var level = SingletonTemplate<DataManager>.Inst.GetLevel(SingletonTemplate<LevelManager>.Inst.GetLevelId());
+        System.Action ready = () =>
+        {
+            Title.SetActive(false);
+            Ready.SetActive(true);
+            // The delay should match the length of the ready animation; OnReady then shows the
+            // HUD and starts the level.
+            Invoke(nameof(OnReady), 2.15f);
+            var p = SingletonTemplate<ChapterManager>.Inst.GetLevelData(level.id);
+            // Level items are granted once per level: IsReceive is set and saved through
+            // ChangeLevel so a replay does not grant them again.
+            if (level.item != null && !p.IsReceive)
+            {
+                for (int i = 0; i < level.item.Count; i++)
+                {
+                    var shop = SingletonTemplate<DataManager>.Inst.GetShop(level.item[i]);
+                    // Shop type 4 lights the hint button and type 8 the invincible button;
+                    // every item is added to the props whatever its type.
+                    if (shop.type == 4)
+                    {
+                        HintButton.ActiveHint();
+                    }
+                    else if (shop.type == 8)
+                    {
+                        InvincibleButton.ActiveHint();
+                    }
+
+                    SingletonTemplate<ShopManager>.Inst.AddProp(level.item[i]);
+                }
+
+                p.IsReceive = true;
+                SingletonTemplate<ChapterManager>.Inst.ChangeLevel(p);
+            }
+        };
         // A level with a ready hint delays the ready phase until the hint's callback runs; without
         // one it starts at once.
         if (!string.IsNullOrEmpty(level.ready_hint))
         {
             var hint = Object.Instantiate(Resources.Load<ReadyHint>($"UI/Hints/{level.ready_hint}"));
             SingletonTemplate<UIManager>.Inst.Add(hint.transform, UILayer.Popup);
-            hint.Init(() =>
-            {
-                Title.SetActive(false);
-                Ready.SetActive(true);
-                // The delay should match the length of the ready animation; OnReady then shows the
-                // HUD and starts the level.
-                Invoke(nameof(OnReady), 2.15f);
-                var p = SingletonTemplate<ChapterManager>.Inst.GetLevelData(level.id);
-                // Level items are granted once per level: IsReceive is set and saved through
-                // ChangeLevel so a replay does not grant them again.
-                if (level.item != null && !p.IsReceive)
-                {
-                    for (int i = 0; i < level.item.Count; i++)
-                    {
-                        var shop = SingletonTemplate<DataManager>.Inst.GetShop(level.item[i]);
-                        // Shop type 4 lights the hint button and type 8 the invincible button;
-                        // every item is added to the props whatever its type.
-                        if (shop.type == 4)
-                        {
-                            HintButton.ActiveHint();
-                        }
-                        else if (shop.type == 8)
-                        {
-                            InvincibleButton.ActiveHint();
-                        }
-
-                        SingletonTemplate<ShopManager>.Inst.AddProp(level.item[i]);
-                    }
-
-                    p.IsReceive = true;
-                    SingletonTemplate<ChapterManager>.Inst.ChangeLevel(p);
-                }
-            });
+            hint.Init(ready);
         }
         else
         {
-            Title.SetActive(false);
-            Ready.SetActive(true);
-            Invoke(nameof(OnReady), 2.15f);
+            ready();
         }
     }
 

@@ -37,6 +37,8 @@ public class LevelTests
         var game = new GameRun();
         ChapterManager.Inst.ChangeLevel(102, 2, 20f);
         game = game.Restart();
+        // A level without a ready hint still gives its items.
+        DataManager.Inst.GetLevel(102).item = new System.Collections.Generic.List<int> { 301 };
         game.Do("call UIRoot/Popup/WindowMain OnButtonGoClick");
         game.Tick(120);
         game.Do("click UIRoot/Popup/WindowChapterChoose/Trigger");
@@ -57,6 +59,8 @@ public class LevelTests
         game.Tick(140);
         Assert.True(LevelManager.Inst.IsBegin);
         Assert.True(game.IsOpen(Hud + "/UI"));
+        Assert.Equal(3, ShopManager.Inst.GetCountByType((int)ShopType.Hint));
+        Assert.True(ChapterManager.Inst.GetLevelData(102).IsReceive);
     }
 
     [Fact]
@@ -107,8 +111,16 @@ public class LevelTests
         game.Tick(30);
         game.Do("down " + Hud + "/UI/Jump");
         game.Tick(40);
-        Bubble bubble = Object.FindObjectOfType<Bubble>();
+        Bubble first = Object.FindObjectOfType<Bubble>();
+        Assert.Same(Player.Main, first.Player);
+        // A carrying bubble that touches another hands the player over, which keeps the lift.
+        Bubble bubble = Object.Instantiate(first.gameObject).GetComponent<Bubble>();
+        bubble.transform.position = PlayerPosition + new Vector3(4.7f, 0);
+        game.Tick(5);
+        Assert.Null(first.Player);
         Assert.Same(Player.Main, bubble.Player);
+        Assert.Equal(bubble.JumpImpulse, Player.Main.Attractor.JumpImpulse);
+        bubble.OnHurt = true;
         game.Do("down " + Hud + "/UI/Jump");
         game.Tick(2);
         Assert.Null(bubble.Player);

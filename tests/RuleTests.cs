@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -89,6 +90,11 @@ public class RuleTests
         Assert.Equal(5.5f, SurfaceUtil.GetSurfaceLocation(middle + edges[5].Normal * 2, edges), 2);
         Assert.True(Vector2.Distance(middle, SurfaceUtil.GetSurfaceVertex(5.5f, edges)) < 0.01f);
         Assert.True(Vector2.Dot(SurfaceUtil.GetSurfaceNormal(5.5f, edges), middle.normalized) > 0.99f);
+
+        // Below a plank near its left end: the bottom edge is nearest, not the top edge it lies far along.
+        var plank = level.transform.Find("PlanetA").GetComponent<AttractSurface>();
+        plank.Points = new List<Vector2> { new Vector2(0, 0), new Vector2(10, 0), new Vector2(10, 1), new Vector2(0, 1) };
+        Assert.Equal(0.05f, SurfaceUtil.GetSurfaceLocation(new Vector2(0.5f, -0.6f), Object.Instantiate(plank).EdgeVtxs), 2);
 
         Assert.Equal(2.5f * edge, SurfaceUtil.GetSurfaceLength(2.25f, 4.75f, edges), 1);
         Assert.Equal(3.3f * edge, SurfaceUtil.GetSurfaceLength(1.5f, 30.2f, edges), 1);

@@ -1,4 +1,5 @@
-// Stand-in for the LocalNotification plug-in: keeps and logs the scheduled notifications.
+// Stand-in for the LocalNotification plug-in: keeps and logs the scheduled notifications; a new one
+// replaces the one scheduled under the same id, as on the device.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -9,6 +10,7 @@ namespace cn.sharesdk.unity3d
     {
         public class Scheduled
         {
+            public int id;
             public long delayMs;
             public string message;
         }
@@ -38,7 +40,9 @@ namespace cn.sharesdk.unity3d
 
         private static void Add(int id, long delayMs, long repeatMs, string title, string message)
         {
+            Notifications.RemoveAll(n => n.id == id);
             Scheduled notification = new Scheduled();
+            notification.id = id;
             notification.delayMs = delayMs;
             notification.message = message;
             Notifications.Add(notification);

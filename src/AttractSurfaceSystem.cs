@@ -176,8 +176,8 @@ public class AttractSurfaceSystem : EcsSystem, IUpdate, IFixedUpdate
         shadow.position = position - normal2 * (attractor.Collider.radius - SHADOW_OFFSET);
         shadow.up = normal2;
 
-        // Counts distance travelled on the surface, so the player drops a flower every 3 units.
-        _curFlowerInterval += lengthDiff.magnitude;
+        // Counts the player's distance travelled on the surface, so it drops a flower every 3 units.
+        _curFlowerInterval += attractor.GetComponent<Player>() != null ? lengthDiff.magnitude : 0;
         //花
         if (attractor.GetComponent<Player>() != null && Mathf.Abs(_curFlowerInterval) >= FLOWER_INTERVAL)
         {
@@ -324,7 +324,7 @@ public class AttractSurfaceSystem : EcsSystem, IUpdate, IFixedUpdate
         var pos = surface.transform.worldToLocalMatrix.MultiplyPoint(attractor.transform.position);
         var location = SurfaceUtil.GetSurfaceLocation(pos, edgeVtxs);
         var normal = SurfaceUtil.GetSurfaceNormal(location, edgeVtxs);
-        float height = Vector2.Dot((Vector2)pos - edgeVtxs[(int)location].Point, normal);
+        float height = Vector2.Dot((Vector2)pos - edgeVtxs[(int)location].Point, normal) - attractor.Collider.radius;
         if (attractor.Surface == null || height < attractor.Height)
         {
             height = height < 0 ? 0 : height;

@@ -77,7 +77,7 @@ public class CG : SingletonBehaviour<CG>
         // 3590 degrees over 3 s is just under ten full turns.
         parameter.Add("z", RotateAngle);
         parameter.Add("easetype", iTween.EaseType.linear);
-        iTween.RotateTo(_target.gameObject, parameter);
+        iTween.RotateAdd(_target.gameObject, parameter);
 
         parameter.Clear();
         parameter.Add("time"      , CameraTime);

@@ -11,6 +11,7 @@ public class GameStateLevel : IFSMState, IDisposableContainer
     public string Name => "GameStateLevel";
 
     DisposableContainer _disposer;
+    Coroutine _deadCoroutine;
     public DisposableContainer Disposer => _disposer;
 
     public void Enter(params object[] param)
@@ -24,7 +25,7 @@ public class GameStateLevel : IFSMState, IDisposableContainer
 
         var areaD = SingletonTemplate<EventAggregator>.Inst.GetEvent<OnPlayerDead>().Subscribe((OnPlayerDead _) =>
         {
-            SingletonBehaviour<GameManager>.Inst.StartCoroutine(OnDead());
+            _deadCoroutine = SingletonBehaviour<GameManager>.Inst.StartCoroutine(OnDead());
             SingletonTemplate<AchievementManager>.Inst.AddValue(AchievementType.Dead, 1);
             SingletonTemplate<AutoAds>.Inst.AddScore(2);
             SingletonTemplate<AnalyticsManager>.Inst.Dead(SingletonTemplate<LevelManager>.Inst.GetLevelId());
@@ -39,6 +40,11 @@ public class GameStateLevel : IFSMState, IDisposableContainer
         SingletonTemplate<WindowManager>.Inst.CloseAll();
         SingletonTemplate<LevelManager>.Inst.ExitLevel();
         _disposer.Dispose();
+        // A death's pending reset ends with the level.
+        if (_deadCoroutine != null)
+        {
+            SingletonBehaviour<GameManager>.Inst.StopCoroutine(_deadCoroutine);
+        }
         // Restores normal time in case the level left it paused or slowed.
         Time.timeScale = 1;
     }

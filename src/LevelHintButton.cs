@@ -93,9 +93,6 @@ public class LevelHintButton : ComponentBase, IPointerClickHandler
         if (_isActive)
         {
             HintPlayer.Inst.Play(LevelManager.Inst.GetLevelId());
-
-            //成就
-            AchievementManager.Inst.AddValue(AchievementType.UseHint, 1);
         }
         else
         {
@@ -126,6 +123,9 @@ public class LevelHintButton : ComponentBase, IPointerClickHandler
                 // turns the hint on.
                 _isActive = !_isActive;
                 SetActive();
+
+                //成就
+                AchievementManager.Inst.AddValue(AchievementType.UseHint, 1);
             }
             Hint.SetActive(false);
         }

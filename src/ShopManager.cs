@@ -221,9 +221,9 @@ public class ShopManager : SingletonTemplate<ShopManager>
                     var info = GetInfo(id);
                     info.Cooldown = (long) new TimeSpan(DateTime.Now.Ticks).TotalSeconds + shop.cooldown;
                     ChangeInfo(info);
-                    callback?.Invoke(success);
                     AnalyticsManager.Inst.BuyMode(id);
                 }
+                callback?.Invoke(success);
             }, true);
         }
         //内购

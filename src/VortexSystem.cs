@@ -119,6 +119,8 @@ public class VortexSystem : EcsSystem, IUpdate, IFixedUpdate
         attractor.Surface = vortex;
         attractor.Height = 0;
         SingletonTemplate<AchievementManager>.Inst.AddValue(AchievementType.UseVortex, 1);
+        if (_audioSource != null)
+            _audioSource.Stop();
         _audioSource = SoundManager.Inst.PlaySound(56, true);
     }
 

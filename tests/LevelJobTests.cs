@@ -66,6 +66,13 @@ public class LevelJobTests
         Assert.NotNull(Player.Main);
         Assert.True(Vector2.Distance(start, PlayerPosition) < 1);
         Assert.True(LevelManager.Inst.IsBegin);
+
+        // Leaving the level before the reset cancels it.
+        game.Do($"drag {Stick} 40 140");
+        game.Tick(90);
+        GameManager.Inst.FSM.Switch("GameStateMain", "WindowLevelChoose");
+        game.Tick(200);
+        Assert.Null(Object.FindObjectOfType<Player>());
     }
 
     [Fact]

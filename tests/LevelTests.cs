@@ -53,7 +53,10 @@ public class LevelTests
         Assert.True(GameManager.Inst.FSM.IsInState("GameStateLevel"));
         Assert.Equal(102, LevelManager.Inst.GetLevelId());
         Assert.False(Object.FindObjectOfType<Player>().enabled);
-        game.Tick(330);
+        // The intro spins the player nearly ten turns in 3 s, about 20 degrees a frame.
+        game.Tick(1);
+        Assert.InRange(Object.FindObjectOfType<Player>().transform.rotation.eulerAngles.z, 10f, 30f);
+        game.Tick(329);
         Assert.True(Player.Main.enabled);
         Assert.Equal("PlanetA", Player.Main.Attractor.Surface.name);
         game.Tick(140);

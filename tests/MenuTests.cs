@@ -75,6 +75,11 @@ public class MenuTests
         var game = WithStars();
         game.Do("call " + Main + " OnButtonGoClick");
         game.Tick(120);
+        game.Do("click " + Chapters + "/Trigger");
+        game.Tick(180);
+        Assert.Equal(3, game.Window<WindowLevelChoose>().GetComponentsInChildren<UILevelChooseItem>().Length);
+        game.Do("call UIRoot/Popup/WindowLevelChoose OnButtonCloseClick");
+        game.Tick(120);
         game.Do("click " + Chapters + "/BtnRight");
         game.Tick(120);
         game.Do("click " + Chapters + "/Trigger");
@@ -97,5 +102,7 @@ public class MenuTests
         game.Tick(180);
         Assert.True(game.IsOpen("WindowLevelChoose"));
         Assert.Equal(2, ChapterManager.Inst.CurrentChapterId);
+        // The reused list shows only the new chapter's two levels.
+        Assert.Equal(2, game.Window<WindowLevelChoose>().GetComponentsInChildren<UILevelChooseItem>().Length);
     }
 }

@@ -8,12 +8,6 @@ public class MessageAndSaveTests
     public void MessageBoxesAnswerTheirCallerAndToastsShowTheirText()
     {
         var game = new GameRun();
-        WindowManager.Inst.MessageBox(8018, 3021);
-        Assert.Contains("Content=\"" + ConfigManager.Inst.GetLanguage(8018) + "\"", game.Screen());
-        Assert.Contains("Text=\"" + ConfigManager.Inst.GetLanguage(3021) + "\"", game.Screen());
-        game.Do("call " + Box + " OnButtonYesClick");
-        Assert.False(game.IsOpen("WindowMessageBox"));
-
         bool? answer = null;
         WindowManager.Inst.MessageBox(3011, sure => answer = sure);
         Assert.Contains("Text=\"" + ConfigManager.Inst.GetLanguage(3013) + "\"", game.Screen());
@@ -22,6 +16,15 @@ public class MessageAndSaveTests
         WindowManager.Inst.MessageBox(3011, sure => answer = sure, true);
         game.Do("call " + Box + " OnButtonYesClick");
         Assert.True(answer);
+
+        // A single-button box after a double one answers no earlier caller.
+        answer = null;
+        WindowManager.Inst.MessageBox(8018, 3021);
+        Assert.Contains("Content=\"" + ConfigManager.Inst.GetLanguage(8018) + "\"", game.Screen());
+        Assert.Contains("Text=\"" + ConfigManager.Inst.GetLanguage(3021) + "\"", game.Screen());
+        game.Do("call " + Box + " OnButtonYesClick");
+        Assert.False(game.IsOpen("WindowMessageBox"));
+        Assert.Null(answer);
 
         MessageManager.Inst.Show(8023);
         Assert.Contains(ConfigManager.Inst.GetLanguage(8023), game.Screen());

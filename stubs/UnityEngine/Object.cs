@@ -309,6 +309,8 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine);
         }
 
+        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(co => co == routine);
+
         public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
     }
 }

@@ -43,7 +43,7 @@ public class iTween : MonoBehaviour
         Launch(target, "scale", args);
     }
 
-    public static void RotateTo(GameObject target, Hashtable args)
+    public static void RotateAdd(GameObject target, Hashtable args)
     {
         Launch(target, "rotate", args);
     }
@@ -137,13 +137,14 @@ public class iTween : MonoBehaviour
                 break;
             case "rotate":
                 _from = transform.eulerAngles;
+                // The angles are added to the start, so whole turns are kept.
                 _to = _from;
                 if (_args.ContainsKey("x"))
-                    _to.x = Convert.ToSingle(_args["x"]);
+                    _to.x += Convert.ToSingle(_args["x"]);
                 if (_args.ContainsKey("y"))
-                    _to.y = Convert.ToSingle(_args["y"]);
+                    _to.y += Convert.ToSingle(_args["y"]);
                 if (_args.ContainsKey("z"))
-                    _to.z = Convert.ToSingle(_args["z"]);
+                    _to.z += Convert.ToSingle(_args["z"]);
                 distance = (_to - _from).magnitude;
                 break;
             case "value":

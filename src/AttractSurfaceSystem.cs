@@ -177,9 +177,10 @@ public class AttractSurfaceSystem : EcsSystem, IUpdate, IFixedUpdate
         shadow.up = normal2;
 
         // Counts the player's distance travelled on the surface, so it drops a flower every 3 units.
-        _curFlowerInterval += attractor.GetComponent<Player>() != null ? lengthDiff.magnitude : 0;
+        bool isPlayer = attractor.GetComponent<Player>() != null;
+        _curFlowerInterval += isPlayer ? lengthDiff.magnitude : 0;
         //花
-        if (attractor.GetComponent<Player>() != null && Mathf.Abs(_curFlowerInterval) >= FLOWER_INTERVAL)
+        if (isPlayer && Mathf.Abs(_curFlowerInterval) >= FLOWER_INTERVAL)
         {
             _curFlowerInterval = 0;
             Flower flower = SingletonTemplate<LevelFlowerManager>.Inst.GenerateFlower(position - normal2, normal2); //往表面偏移一点

@@ -73,7 +73,7 @@ public class LevelInvincibleButton : ComponentBase, IPointerClickHandler
     }
 
     /// <summary>
-    /// Called on a prop change and, presumably, per level: shows the stock and clears the active
+    /// Called on a prop change and per level: shows the stock and clears the active
     /// state and effect.
     /// </summary>
     public void Reset()

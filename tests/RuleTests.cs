@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary> The rules the jobs rest on: stock across packs, best results, achievements. </summary>
+/// <summary> The rules the game rests on: stock across packs, best results, achievements. </summary>
 public class RuleTests
 {
     private const int Hint = (int)ShopType.Hint;

@@ -2,7 +2,7 @@ using System.Linq;
 using cn.sharesdk.unity3d;
 using Xunit;
 
-/// <summary> Achievements' window, notifications, ads, sharing and analytics. </summary>
+/// <summary> Achievements' window, notifications, ads and analytics. </summary>
 public class ServiceTests
 {
     [Fact]

@@ -91,7 +91,7 @@ public class ShopTests
         Assert.Equal(300, ShopManager.Inst.GetCoin());
         Assert.Contains("Buy/Text=\"" + ConfigManager.Inst.GetLanguage(2612) + "\"", game.Screen());
 
-        game.Do($"click UIRoot/Popup/WindowShop/Attire/Tails/Item(Clone)[1]");
+        game.Do($"click {Shop}/Attire/Tails/Item(Clone)[1]");
         game.Do($"click {Shop}/Attire/Buy");
         game.Do($"click {Shop}/Attire/Buy");
         Assert.Equal(202, PlayerManager.Inst.GetTail());

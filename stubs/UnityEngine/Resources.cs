@@ -78,7 +78,7 @@ namespace UnityEngine
         internal static void Clear() => _cache.Clear();
     }
 
-    // Reads a prefab description (see DESIGN.md) into a template that is not part of the world.
+    // Reads a prefab description into a template that is not part of the world.
     internal static class PrefabLoader
     {
         private static readonly Dictionary<string, Type> _types = new Dictionary<string, Type>();

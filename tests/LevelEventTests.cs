@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using static LevelTests;
 
-public class LevelJobTests
+public class LevelEventTests
 {
     private const int Hint = (int)ShopType.Hint, Shield = (int)ShopType.Invincible;
 

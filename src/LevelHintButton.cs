@@ -8,7 +8,7 @@ public class LevelHintButton : ComponentBase, IPointerClickHandler
     /// <summary>
     /// Item type used by ShopManager for hints. A count of -1 means unlimited.
     /// </summary>
-    const int HINT_TYPE = 4;
+    const int HINT_TYPE = (int)ShopType.Hint;
 
     public Text Count;
     public GameObject Effect;

@@ -9,7 +9,7 @@ public class LevelInvincibleButton : ComponentBase, IPointerClickHandler
     /// <summary>
     /// Item type used by ShopManager for invincibility. -1 means unlimited.
     /// </summary>
-    const int INVINCIBLE_TYPE = 8;   
+    const int INVINCIBLE_TYPE = (int)ShopType.Invincible;   
 
     public Text Count;
     public GameObject Effect;

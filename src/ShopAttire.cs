@@ -46,7 +46,7 @@ public class ShopAttire : ComponentBase
 
     public void OnSelected(t_shop shop)
     {
-        SingletonTemplate<SoundManager>.Inst.PlaySound(15, false);
+        SingletonTemplate<SoundManager>.Inst.PlaySound((int)SOUND_EFFECT.CLICK, false);
 
         _current = shop;
         Name.text = SingletonTemplate<ConfigManager>.Inst.GetLanguage(shop.name);
@@ -81,16 +81,16 @@ public class ShopAttire : ComponentBase
 
     public void OnBuyButtonClick()
     {
-        SingletonTemplate<SoundManager>.Inst.PlaySound(15, false);
+        SingletonTemplate<SoundManager>.Inst.PlaySound((int)SOUND_EFFECT.CLICK, false);
 
         // An owned item that is not equipped gets equipped; every other case tries a purchase.
         if (_isOwn && !_isEquiped)
         {
-            if (_current.type == 1)
+            if (_current.type == (int)ShopType.Skin)
             {
                 SingletonTemplate<PlayerManager>.Inst.SetSkin(_current.id);
             }
-            else if (_current.type == 2)
+            else if (_current.type == (int)ShopType.Tail)
             {
                 SingletonTemplate<PlayerManager>.Inst.SetTail(_current.id);
             }
@@ -140,12 +140,12 @@ public class ShopAttire : ComponentBase
         {
             // Buy type 1 shows a coin price. Buy type 4 shows a text label instead. Other types
             // leave the previous text in place.
-            if (_current.buy_type == 1)
+            if (_current.buy_type == (int)BuyType.SellByUser)
             {
                 Coin.SetActive(true);
                 ButtonText.text = _current.price.ToString();
             }
-            else if (_current.buy_type == 4)
+            else if (_current.buy_type == (int)BuyType.CDKey)
             {
                 Coin.SetActive(false);
                 ButtonText.text = SingletonTemplate<ConfigManager>.Inst.GetLanguage(2611);
@@ -162,8 +162,8 @@ public class ShopAttire : ComponentBase
     {
         int length = list.Count;
 
-        var skinList = list.Where(shop => shop.type == 1);
-        var tailList = list.Where(shop => shop.type == 2);
+        var skinList = list.Where(shop => shop.type == (int)ShopType.Skin);
+        var tailList = list.Where(shop => shop.type == (int)ShopType.Tail);
 
         int i = 0;
         foreach (var shop in skinList)

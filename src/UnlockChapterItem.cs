@@ -125,7 +125,7 @@ public class UnlockChapterItem : ComponentBase, IUpdate, IPointerClickHandler
 	{
 		// Coin prices show as "price/owned" and turn red when owned is below price, for example
 		// 500/320. buy_type 2 shows the in-app purchase price.
-		if(_shop.buy_type == 1)
+		if(_shop.buy_type == (int)BuyType.SellByUser)
 		{
 			int ownPrice = SingletonTemplate<ShopManager>.Inst.GetCoin();
 			Color color = _shop.price > ownPrice ? Color.red : Color.white;
@@ -134,7 +134,7 @@ public class UnlockChapterItem : ComponentBase, IUpdate, IPointerClickHandler
 			UnlockText.color = color;
 			Price.text = _shop.price + "/" + ownPrice;
 		}
-		else if(_shop.buy_type == 2)
+		else if(_shop.buy_type == (int)BuyType.Bought)
 		{
 			Price.text = SingletonTemplate<IAPManager>.Inst.GetPrice(_shop.id);
 		}

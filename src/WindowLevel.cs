@@ -100,11 +100,11 @@ public class WindowLevel : WindowBase, IUpdate
                     var shop = SingletonTemplate<DataManager>.Inst.GetShop(level.item[i]);
                     // Shop type 4 lights the hint button and type 8 the invincible button;
                     // every item is added to the props whatever its type.
-                    if (shop.type == 4)
+                    if (shop.type == (int)ShopType.Hint)
                     {
                         HintButton.ActiveHint();
                     }
-                    else if (shop.type == 8)
+                    else if (shop.type == (int)ShopType.Invincible)
                     {
                         InvincibleButton.ActiveHint();
                     }

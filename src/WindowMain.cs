@@ -23,7 +23,7 @@ public class WindowMain : WindowBase
 
     public void OnButtonGoClick()
     {
-        SingletonTemplate<SoundManager>.Inst.PlaySound(15, false);
+        SingletonTemplate<SoundManager>.Inst.PlaySound((int)SOUND_EFFECT.CLICK, false);
 
         ButtonGoAnimator.Play("ButtonGo_tap");
 

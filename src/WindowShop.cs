@@ -72,7 +72,7 @@ public class WindowShop : WindowBase
 	{
 		if(isOn)
 		{
-			Attire.Open(SingletonTemplate<ConfigManager>.Inst.GetShopByType(3));
+			Attire.Open(SingletonTemplate<ConfigManager>.Inst.GetShopByType((int)ShopToggleType.Attire));
 			Items.Hide();
 		}
 		else

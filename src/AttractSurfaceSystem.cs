@@ -108,7 +108,7 @@ public class AttractSurfaceSystem : EcsSystem, IUpdate, IFixedUpdate
         var p2 = SurfaceUtil.GetSurfaceVertex(attractor.LastLocation, edgeVtxs, attractor.Collider.radius);
         var diff = p1 - p2;
         int index = (int)attractor.LastLocation;
-        float tangent = attractor.LastLocation - index;
+        float lerp = attractor.LastLocation - index;
         float location = -1;
         var velocity = attractor.Rgbd2D.velocity;
         velocity = surface.transform.worldToLocalMatrix.MultiplyVector(velocity); //换算到本地空间
@@ -126,14 +126,14 @@ public class AttractSurfaceSystem : EcsSystem, IUpdate, IFixedUpdate
             velocity = tangentVec * velocityDot;
             if (Mathf.Abs(diffDot) < PRECISION)
             {
-                location = index + tangent;
+                location = index + lerp;
                 break;
             }
             else
             {
                 // Distance along the current segment after the move. For example, with length 2,
                 // fraction 0.5 and diffDot 0.4, this gives 1.4, so the location is index plus 0.7.
-                var length1 = length * tangent + diffDot;
+                var length1 = length * lerp + diffDot;
                 if (length1 > -PRECISION && length1 - length < -PRECISION)
                 {
                     location = index + length1 / length;
@@ -147,13 +147,13 @@ public class AttractSurfaceSystem : EcsSystem, IUpdate, IFixedUpdate
                     {
                         diff = tangentVec * (length1 - length);
                         index = index == edgeVtxs.Length - 1 ? 0 : index + 1;
-                        tangent = 0;
+                        lerp = 0;
                     }
                     else if (length1 < -PRECISION)
                     {
                         diff = tangentVec * length1;
                         index = index == 0 ? edgeVtxs.Length - 1 : index - 1;
-                        tangent = 1;
+                        lerp = 1;
                     }
                 }
             }
@@ -170,11 +170,11 @@ public class AttractSurfaceSystem : EcsSystem, IUpdate, IFixedUpdate
         attractor.transform.position = position;
         var rot = SurfaceUtil.GetSurfaceLength(attractor.LastLocation, location, surface.EdgeVtxs);
         var normal = surface.EdgeVtxs[index].Normal;
-        Vector2 normal2 = surface.transform.localToWorldMatrix.MultiplyVector(normal); //换算到世界空间
+        Vector2 worldNormal = surface.transform.localToWorldMatrix.MultiplyVector(normal); //换算到世界空间
                                                                                    //角色阴影
         var shadow = GetShadow();
-        shadow.position = position - normal2 * (attractor.Collider.radius - SHADOW_OFFSET);
-        shadow.up = normal2;
+        shadow.position = position - worldNormal * (attractor.Collider.radius - SHADOW_OFFSET);
+        shadow.up = worldNormal;
 
         // Counts the player's distance travelled on the surface, so it drops a flower every 3 units.
         bool isPlayer = attractor.GetComponent<Player>() != null;
@@ -183,7 +183,7 @@ public class AttractSurfaceSystem : EcsSystem, IUpdate, IFixedUpdate
         if (isPlayer && Mathf.Abs(_curFlowerInterval) >= FLOWER_INTERVAL)
         {
             _curFlowerInterval = 0;
-            Flower flower = SingletonTemplate<LevelFlowerManager>.Inst.GenerateFlower(position - normal2, normal2); //往表面偏移一点
+            Flower flower = SingletonTemplate<LevelFlowerManager>.Inst.GenerateFlower(position - worldNormal, worldNormal); //往表面偏移一点
             flower.transform.SetParent(surface.transform, true);
         }
 
@@ -240,8 +240,6 @@ public class AttractSurfaceSystem : EcsSystem, IUpdate, IFixedUpdate
         var pos = surface.transform.worldToLocalMatrix.MultiplyPoint(attractor.transform.position);
         var location = SurfaceUtil.GetSurfaceLocation(pos, edgeVtxs);
         var normal = SurfaceUtil.GetSurfaceNormal(location, edgeVtxs);
-        var tangent = SurfaceUtil.GetSurfaceVertex(location, edgeVtxs);
-        var diff = (Vector2)pos - tangent;
         var gravity = normal * surface.Gravity * attractor.Rgbd2D.mass * attractor.GravityFactor;
         gravity = surface.transform.localToWorldMatrix.MultiplyVector(gravity);
         attractor.Rgbd2D.AddForce(gravity);

@@ -45,8 +45,8 @@ public class AutoMoveSystem : EcsSystem, IUpdate
             {
                 continue;
             }
-            var normal = surface.EdgeVtxs[(int)autoMove.Attractor.LastLocation].Tangent;
-            autoMove.Attractor.Rgbd2D.velocity = normal * autoMove.MoveSpeed;
+            var tangent = surface.EdgeVtxs[(int)autoMove.Attractor.LastLocation].Tangent;
+            autoMove.Attractor.Rgbd2D.velocity = tangent * autoMove.MoveSpeed;
         }
     }
 }

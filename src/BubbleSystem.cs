@@ -39,13 +39,13 @@ public class BubbleSystem : EcsSystem, IUpdate
     {
         Player player = collider.GetComponent<Player>();
         Damage damage = collider.GetComponent<Damage>();
-        Bubble bubble2 = collider.GetComponent<Bubble>();
+        Bubble otherBubble = collider.GetComponent<Bubble>();
 
-        if (bubble2 != null && bubble2.enabled && bubble.Player!=null)
+        if (otherBubble != null && otherBubble.enabled && bubble.Player!=null)
         {
             Player carried = bubble.Player;
             DestroyBubble(bubble);
-            SetButtle(bubble2,carried);
+            SetButtle(otherBubble,carried);
             return;
         }
 

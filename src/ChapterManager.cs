@@ -33,7 +33,7 @@ public class ChapterManager : SingletonTemplate<ChapterManager> {
         total = 0;
         for (int i = 0; i < len; i++) {
             var levelId = t.level[i];
-            current += GetLevelCount(levelId);
+            current += GetLevelStar(levelId);
             var lt = DataManager.Inst.GetLevel(levelId);
             total += lt.star;
         }
@@ -103,7 +103,7 @@ public class ChapterManager : SingletonTemplate<ChapterManager> {
         Save();
     }
 
-    public int GetLevelCount(int id) {
+    public int GetLevelStar(int id) {
         if (_container.LevelDict.ContainsKey(id)) {
             var level = _container.LevelDict[id];
             return level.Star;

@@ -23,7 +23,7 @@ public class GameStateLevel : IFSMState, IDisposableContainer
 
         SingletonTemplate<LevelManager>.Inst.EnterLevel(lastSelectedLevel);
 
-        var areaD = SingletonTemplate<EventAggregator>.Inst.GetEvent<OnPlayerDead>().Subscribe((OnPlayerDead _) =>
+        var deadSubscription = SingletonTemplate<EventAggregator>.Inst.GetEvent<OnPlayerDead>().Subscribe((OnPlayerDead _) =>
         {
             _deadCoroutine = SingletonBehaviour<GameManager>.Inst.StartCoroutine(OnDead());
             SingletonTemplate<AchievementManager>.Inst.AddValue(AchievementType.Dead, 1);
@@ -31,7 +31,7 @@ public class GameStateLevel : IFSMState, IDisposableContainer
             SingletonTemplate<AnalyticsManager>.Inst.Dead(SingletonTemplate<LevelManager>.Inst.GetLevelId());
         });
         // The subscription is tied to this state's disposer and ends in Exit.
-        areaD.DisposeWith(this);
+        deadSubscription.DisposeWith(this);
     }
 
     public void Exit()

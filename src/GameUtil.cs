@@ -7,26 +7,26 @@ public static class GameUtil
 {
     public static Vector2 CalculateBezierPoint(Vector2[] points, float t)
     {
-        int num = points.Length;
-        Vector2[] array = new Vector2[num];
+        int count = points.Length;
+        Vector2[] temp = new Vector2[count];
 
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < count; i++)
         {
-            array[i].x = points[i].x;
-            array[i].y = points[i].y;
+            temp[i].x = points[i].x;
+            temp[i].y = points[i].y;
         }
 
         // De Casteljau: each pass blends neighbours at t, leaving one point; an empty array throws
         // at the return.
-        while (num > 1)
+        while (count > 1)
         {
-            for (int i = 0; i < num - 1; i++)
+            for (int i = 0; i < count - 1; i++)
             {
-                array[i] = Vector2.Lerp(array[i], array[i + 1], t);
+                temp[i] = Vector2.Lerp(temp[i], temp[i + 1], t);
             }
-            num--;
+            count--;
         }
-        return array[num - 1];
+        return temp[count - 1];
     }
 
     public static string GetTimeText(float second)

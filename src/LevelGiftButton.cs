@@ -29,9 +29,9 @@ public class LevelGiftButton : ComponentBase, IUpdate
         {
             // Remaining seconds are the end time from Countdown minus the current local time in
             // whole seconds since DateTime's epoch. Both must use the same clock.
-            TimeSpan time2 = new TimeSpan(DateTime.Now.Ticks);
-            long end = StarGift.Inst.Countdown() - (long)time2.TotalSeconds;
-            Countdown.text = GameUtil.GetCooldownText(end);
+            TimeSpan current = new TimeSpan(DateTime.Now.Ticks);
+            long remaining = StarGift.Inst.Countdown() - (long)current.TotalSeconds;
+            Countdown.text = GameUtil.GetCooldownText(remaining);
 
             gameObject.SetActive(true);
         }

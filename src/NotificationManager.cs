@@ -32,9 +32,9 @@ public class NotificationManager : SingletonTemplate<NotificationManager>
             long remainSeconds = time - (long)new TimeSpan(DateTime.Now.Ticks).TotalSeconds;
             if (remainSeconds > 0)
             {
-                string matter = ConfigManager.Inst.GetLanguage(kv.Value.title);
-                string eventCount = ConfigManager.Inst.GetLanguage(kv.Value.text);
-                LocalNotification.SendNotification(kv.Key, remainSeconds * 1000, matter, eventCount, new Color32(0xff, 0x44, 0x44, 0xff), true, true, true, "");
+                string title = ConfigManager.Inst.GetLanguage(kv.Value.title);
+                string message = ConfigManager.Inst.GetLanguage(kv.Value.text);
+                LocalNotification.SendNotification(kv.Key, remainSeconds * 1000, title, message, new Color32(0xff, 0x44, 0x44, 0xff), true, true, true, "");
             }
         }
     }

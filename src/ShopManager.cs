@@ -77,15 +77,15 @@ public class ShopManager : SingletonTemplate<ShopManager>
             return false;
         }
         
-        var propDict = new List<ShopProp>();
+        var propList = new List<ShopProp>();
         foreach (var kv in _shopData.PropDict)
         {
-            propDict.Add(kv.Value);
+            propList.Add(kv.Value);
         }
 
-        for (int i = 0; i < propDict.Count; i++)
+        for (int i = 0; i < propList.Count; i++)
         {
-            var prop = propDict[i];
+            var prop = propList[i];
             var shop = DataManager.Inst.GetShop(prop.Id);
             if (shop.type == type)
             {

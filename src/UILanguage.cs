@@ -22,10 +22,10 @@ public class UILanguage : ComponentBase
         }
         else
         {
-            TextMesh text1 = GetComponent<TextMesh>();
-            if(text1 != null)
+            TextMesh textMesh = GetComponent<TextMesh>();
+            if(textMesh != null)
             {
-                text1.text = newText;
+                textMesh.text = newText;
             }
         }        
     }

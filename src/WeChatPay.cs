@@ -84,7 +84,7 @@ public class WeChatPay : SingletonBehaviour<WeChatPay>
                 if (code1.Equals("SUCCESS") && code2.Equals("SUCCESS"))
                 {                    
                     _orderId = out_trade_no;
-                    StartCoroutine(UploadAlipayOrderInfo(_orderId, data, node));
+                    StartCoroutine(UploadWeChatOrderInfo(_orderId, data, node));
                     isError = false;
                 }
             }
@@ -96,7 +96,7 @@ public class WeChatPay : SingletonBehaviour<WeChatPay>
         }
     }
 
-    private IEnumerator UploadAlipayOrderInfo(string orderId, string orderInfo, XmlNode node)
+    private IEnumerator UploadWeChatOrderInfo(string orderId, string orderInfo, XmlNode node)
     {
         WWW www = new WWW(SERVER_HOST + "/gather/save_weixin_order?trade_no=" + orderId + "&raw=" + orderInfo);
         yield return www;

@@ -24,7 +24,7 @@ public class WindowFilm : WindowBase, IUpdate
     /// </summary>
     void Start()
     {
-        RectTransform rect = base.transform as RectTransform;
+        RectTransform rect = transform as RectTransform;
         _width = rect.rect.width;
         float height = rect.rect.height;
         for (int i = 0; i < ClipRoot.childCount; i++)
@@ -56,10 +56,10 @@ public class WindowFilm : WindowBase, IUpdate
     public void OnUpdate()
     {
         // The bars drift left at 100 units per second for the whole film, with no bound.
-        float x = BarUp.anchoredPosition.x - Time.deltaTime * BAR_MOVE_SPEED;
-        float x2 = BarDown.anchoredPosition.x - Time.deltaTime * BAR_MOVE_SPEED;
-        BarUp.anchoredPosition = new Vector2(x, BarUp.anchoredPosition.y);
-        BarDown.anchoredPosition = new Vector2(x2, BarDown.anchoredPosition.y);
+        float upX = BarUp.anchoredPosition.x - Time.deltaTime * BAR_MOVE_SPEED;
+        float downX = BarDown.anchoredPosition.x - Time.deltaTime * BAR_MOVE_SPEED;
+        BarUp.anchoredPosition = new Vector2(upX, BarUp.anchoredPosition.y);
+        BarDown.anchoredPosition = new Vector2(downX, BarDown.anchoredPosition.y);
 
         _time += Time.deltaTime;
         if (!_isMove)
@@ -82,9 +82,9 @@ public class WindowFilm : WindowBase, IUpdate
                 RectTransform rect = ClipRoot.GetChild(_index).GetComponent<RectTransform>();
                 // A small random jitter of the scale, at most 0.8 * 0.08 = 0.064 per second on
                 // each axis.
-                float x3 = rect.localScale.x + UnityEngine.Random.Range(-SCALE_OFFSET, SCALE_OFFSET) * (Time.deltaTime * 0.08f);
-                float y3 = rect.localScale.y + UnityEngine.Random.Range(-SCALE_OFFSET, SCALE_OFFSET) * (Time.deltaTime * 0.08f);
-                rect.localScale = new Vector3(x3, y3, 1);
+                float scaleX = rect.localScale.x + UnityEngine.Random.Range(-SCALE_OFFSET, SCALE_OFFSET) * (Time.deltaTime * 0.08f);
+                float scaleY = rect.localScale.y + UnityEngine.Random.Range(-SCALE_OFFSET, SCALE_OFFSET) * (Time.deltaTime * 0.08f);
+                rect.localScale = new Vector3(scaleX, scaleY, 1);
             }
         }
 
@@ -92,8 +92,8 @@ public class WindowFilm : WindowBase, IUpdate
         {
             // Speed is _width / 0.2 so one width is covered in 0.2 seconds. The position is
             // snapped afterwards to remove frame-time drift.
-            float x4 = ClipRoot.anchoredPosition.x - _width / MOVE_DURATION * Time.deltaTime;
-            ClipRoot.anchoredPosition = new Vector2(x4, ClipRoot.anchoredPosition.y);
+            float clipX = ClipRoot.anchoredPosition.x - _width / MOVE_DURATION * Time.deltaTime;
+            ClipRoot.anchoredPosition = new Vector2(clipX, ClipRoot.anchoredPosition.y);
             if (_time >= MOVE_DURATION)
             {
                 ClipRoot.anchoredPosition = new Vector2(-_index * _width, ClipRoot.anchoredPosition.y);
@@ -101,7 +101,7 @@ public class WindowFilm : WindowBase, IUpdate
                 _isMove = false;
                 if (_index == 2)
                 {
-                    iTween.ShakePosition(ClipRoot.GetChild(_index).gameObject, new Vector3(MOVE_DURATION, MOVE_DURATION, 0), 0.5f);
+                    iTween.ShakePosition(ClipRoot.GetChild(_index).gameObject, new Vector3(0.2f, 0.2f, 0), 0.5f);
                 }
                 // The sound enum values follow WindowFilmMeteorite in clip order, so clip 1 plays
                 // WindowFilmMeteorite + 1.

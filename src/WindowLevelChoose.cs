@@ -22,7 +22,7 @@ public class UILevelChooseItem : ComponentBase, IPointerClickHandler
         var level = SingletonTemplate<DataManager>.Inst.GetLevel(levelId);
         Background.sprite = Resources.Load<Sprite>($"Sprite/{sprite}");
 
-        int starCount = SingletonTemplate<ChapterManager>.Inst.GetLevelCount(levelId);
+        int starCount = SingletonTemplate<ChapterManager>.Inst.GetLevelStar(levelId);
         for (var i = 0; i < Stars.Length; i++)
         {
             GameObject star = Stars[i].gameObject;

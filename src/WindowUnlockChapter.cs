@@ -12,11 +12,11 @@ public class WindowUnlockChapter : WindowBase
 	{
 		base.OnOpen(args);
 
-		// args must be the chapter index as an int followed by an Action; any other layout throws.
-		int index = (int)args[0];
+		// args must be the chapter id as an int followed by an Action; any other layout throws.
+		int chapterId = (int)args[0];
 		_callback = (Action)args[1];
 
-		t_chapter chapter = SingletonTemplate<DataManager>.Inst.GetChapter(index);
+		t_chapter chapter = SingletonTemplate<DataManager>.Inst.GetChapter(chapterId);
 		Item1.Init(chapter.item1);
 		Item2.Init(chapter.item2);
 	}

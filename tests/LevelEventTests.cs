@@ -83,7 +83,7 @@ public class LevelEventTests
         game.Do($"drag {Stick} 140 40");
         game.Tick(90);
         Assert.True(game.IsOpen("WindowVictory"));
-        Assert.Equal(3, ChapterManager.Inst.GetLevelCount(101));
+        Assert.Equal(3, ChapterManager.Inst.GetLevelStar(101));
         float seconds = ChapterManager.Inst.GetLevelData(101).Seconds;
         Assert.InRange(seconds, 3f, 6f);
         Assert.Contains(GameUtil.GetTimeText(seconds), game.Screen());

@@ -48,7 +48,7 @@ public class MessageAndSaveTests
         game.Restart();
         Assert.Equal(100, ShopManager.Inst.GetCoin());
         Assert.True(ShopManager.Inst.IsOwn(102));
-        Assert.Equal(2, ChapterManager.Inst.GetLevelCount(101));
+        Assert.Equal(2, ChapterManager.Inst.GetLevelStar(101));
         Assert.True(ChapterManager.Inst.IsChapterUnlock(2));
         Assert.Equal(1, AchievementManager.Inst.GetValue(AchievementType.Dead));
         Assert.Equal(102, PlayerManager.Inst.GetSkin());

@@ -18,7 +18,7 @@ public class JoystickSystem : EcsSystem
         SingletonTemplate<EcsComponentManager>.Inst.SubscribeAdd<Joystick>(cpt =>
          {
              var joystick = cpt as Joystick;
-             _joystickList.Add(cpt as Joystick);
+             _joystickList.Add(joystick);
              joystick.Back.OnDragAsObservable().Subscribe(evt =>
               {
                   // The drag position is compared in screen space against the joystick centre

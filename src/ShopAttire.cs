@@ -160,8 +160,6 @@ public class ShopAttire : ComponentBase
     /// </summary>
     private void GenerateItems(List<t_shop> list)
     {
-        int length = list.Count;
-
         var skinList = list.Where(shop => shop.type == (int)ShopType.Skin);
         var tailList = list.Where(shop => shop.type == (int)ShopType.Tail);
 

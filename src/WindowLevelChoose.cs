@@ -19,7 +19,6 @@ public class UILevelChooseItem : ComponentBase, IPointerClickHandler
     {
         _levelId = levelId;
 
-        var level = SingletonTemplate<DataManager>.Inst.GetLevel(levelId);
         Background.sprite = Resources.Load<Sprite>($"Sprite/{sprite}");
 
         int starCount = SingletonTemplate<ChapterManager>.Inst.GetLevelStar(levelId);
@@ -42,7 +41,6 @@ public class UILevelChooseItem : ComponentBase, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        int total = SingletonTemplate<ChapterManager>.Inst.GetAllStar();
         // Clicking starts the level by switching the game state; the level id is passed as the
         // state argument.
         SingletonBehaviour<GameManager>.Inst.FSM.Switch("GameStateLevel", _levelId);

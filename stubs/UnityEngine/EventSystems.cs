@@ -81,7 +81,7 @@ namespace UnityEngine.EventSystems
             {
                 var canvas = go.GetComponentInParent<Canvas>();
                 var cam = canvas != null ? canvas.worldCamera : null;
-                pos = cam != null ? (Vector2)cam.WorldToScreenPoint(go.transform.position) : (Vector2)go.transform.position;
+                pos = cam != null ? cam.WorldToScreenPoint(go.transform.position) : go.transform.position;
             }
             return new PointerEventData { position = pos };
         }
